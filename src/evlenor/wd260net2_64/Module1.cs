@@ -1,0 +1,1023 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+internal partial class Module1
+{
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool IsSafeForManagedCode()
+	{
+		bool result;
+		if ((byte)((__native_dllmain_reason != uint.MaxValue) ? 1 : 0) == 0)
+		{
+			result = true;
+		}
+		else if ((byte)((__native_vcclrit_reason != uint.MaxValue) ? 1 : 0) != 0)
+		{
+			result = true;
+		}
+		else
+		{
+			result = __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
+		}
+		return result;
+	}
+
+	internal unsafe static int DoNothing(void* cookie)
+	{
+		GC.KeepAlive(2147483647);
+		return 0;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool NeedsInitialization()
+	{
+		return (bkt() && !hv) || (bku() && !hy && __native_startup_state == __enative_startup_state.__uninitialized);
+	}
+
+	internal static void ResetInitializedFlag()
+	{
+		ht = 0;
+	}
+
+	internal static void ResetUninitializedFlag()
+	{
+		hr = 0;
+	}
+
+	internal static void ResetVtablesFlag()
+	{
+		hi = false;
+	}
+
+	internal static void ResetNativeProgress()
+	{
+		hg = b.Progress.State.NotStarted;
+	}
+
+	internal static void ResetProcessProgress()
+	{
+		ho = b.Progress.State.NotStarted;
+	}
+
+	internal static void ResetAppDomainProgress()
+	{
+		hw = b.Progress.State.NotStarted;
+	}
+
+	internal static void ResetVtablesProgress()
+	{
+		hl = b.Progress.State.NotStarted;
+	}
+
+	internal static void RunAppExitCallback()
+	{
+		_app_exit_callback();
+	}
+
+	internal unsafe static int UninitializeDefaultDomain(void* cookie)
+	{
+		_exit_callback();
+		hv = false;
+		if (ic)
+		{
+			_cexit();
+			__native_startup_state = __enative_startup_state.__uninitialized;
+			ic = false;
+		}
+		hy = false;
+		return 0;
+	}
+
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	[PrePrepareMethod]
+	internal static void OnDomainUnload(object source, EventArgs arguments)
+	{
+		if (ht != 0 && Interlocked.Exchange(ref hr, 1) == 0)
+		{
+			bool lastReference = Interlocked.Decrement(ref hz) == 0;
+			_app_exit_callback();
+			if (lastReference)
+			{
+				bli();
+			}
+		}
+	}
+
+	[DebuggerStepThrough]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	internal unsafe static void CleanupModule(b.LanguageSupport* t, Exception innerException)
+	{
+		try
+		{
+			bool lastReference = Interlocked.Decrement(ref hz) == 0;
+			RunAppExitCallback();
+			if (lastReference)
+			{
+				bli();
+			}
+		}
+		catch (Exception ex)
+		{
+			cef(innerException, ex);
+		}
+		catch
+		{
+			cef(innerException, null);
+		}
+	}
+
+	[DebuggerStepThrough]
+	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+	internal unsafe static void InitializeModule(b.LanguageSupport* t)
+	{
+		bool registered = false;
+		RuntimeHelpers.PrepareConstrainedRegions();
+		try
+		{
+			SetSlotString((GcHandleSlot*)t, "The C++ module failed to load.\n");
+			RuntimeHelpers.PrepareConstrainedRegions();
+			try
+			{
+			}
+			finally
+			{
+				Interlocked.Increment(ref hz);
+				registered = true;
+			}
+			blf(t);
+		}
+		catch (Exception ex)
+		{
+			if (registered)
+			{
+				CleanupModule(t, ex);
+			}
+			ced(GetSlotString((GcHandleSlot*)t), ex);
+		}
+		catch
+		{
+			if (registered)
+			{
+				CleanupModule(t, null);
+			}
+			ced(GetSlotString((GcHandleSlot*)t), (Exception)null);
+		}
+	}
+
+	internal unsafe static void FreeLanguageSupportHandle(b.LanguageSupport* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static GcHandleSlot* SetSlotString(GcHandleSlot* slot, string text)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		handle.Target = text;
+		return slot;
+	}
+
+	internal unsafe static string GetSlotString(GcHandleSlot* slot)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		return (string)handle.Target;
+	}
+
+	internal unsafe static void ThrowOutOfMemory()
+	{
+		throw new OutOfMemoryException();
+	}
+
+	internal unsafe static void ThrowError(char* pszErrorMsg)
+	{
+		throw new Exception(ToManagedString(pszErrorMsg));
+	}
+
+	internal unsafe static void GetAssemblyLocation(Assembly pCallingAssembly, CTString* clstrPath)
+	{
+		CopyString(clstrPath, pCallingAssembly.Location);
+	}
+
+	internal unsafe static void GetExceptionText(CTString* cszMessage, Exception pEx)
+	{
+		CopyString(cszMessage, pEx.ToString());
+	}
+
+	internal unsafe static void GetExceptionMessage(CTString* cszMessage, Exception pEx)
+	{
+		CopyString(cszMessage, pEx.Message);
+	}
+
+	internal unsafe static ushort StoreDecimal(void* pVal, decimal stDecimal, IVMExterne* piVM)
+	{
+		*(long*)pVal = bmk(stDecimal, piVM);
+		return 13;
+	}
+
+	internal unsafe static void ToWLDateTime(CDateTime* pclWLDateTime, ref DateTime pNetDateTime)
+	{
+		das((CDateTimeBase*)pclWLDateTime);
+		dap((CDateTimeBase*)pclWLDateTime, pNetDateTime.Year);
+		daq((CDateTimeBase*)pclWLDateTime, pNetDateTime.Month);
+		dar((CDateTimeBase*)pclWLDateTime, pNetDateTime.Day);
+		dal((CDateTimeBase*)pclWLDateTime, pNetDateTime.Hour);
+		dam((CDateTimeBase*)pclWLDateTime, pNetDateTime.Minute);
+		dan((CDateTimeBase*)pclWLDateTime, pNetDateTime.Second);
+		dao((CDateTimeBase*)pclWLDateTime, pNetDateTime.Millisecond);
+	}
+
+	internal unsafe static object ToNetDateTime(CDateTime* pclWLDateTime)
+	{
+		DateTime dateTime = new DateTime(dba((CDateTimeBase*)pclWLDateTime), dau((CDateTimeBase*)pclWLDateTime), dav((CDateTimeBase*)pclWLDateTime), daw((CDateTimeBase*)pclWLDateTime), dax((CDateTimeBase*)pclWLDateTime), day((CDateTimeBase*)pclWLDateTime), daz((CDateTimeBase*)pclWLDateTime));
+		return dateTime;
+	}
+
+	internal unsafe static void CopyString(CTString* clOut, string clIn)
+	{
+		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn).ToPointer();
+		dfq(clOut, buffer);
+		IntPtr bufferPtr = new IntPtr(buffer);
+		Marshal.FreeHGlobal(bufferPtr);
+	}
+
+	internal unsafe static void CopyString(SessionToken* clOut, string clIn)
+	{
+		sbyte* buffer = (sbyte*)Marshal.StringToHGlobalAnsi(clIn).ToPointer();
+		czm(clOut, buffer);
+		IntPtr bufferPtr = new IntPtr(buffer);
+		Marshal.FreeHGlobal(bufferPtr);
+	}
+
+	internal unsafe static void CopyString(ContextToken* clOut, string clIn)
+	{
+		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn).ToPointer();
+		dat(clOut, buffer);
+		IntPtr bufferPtr = new IntPtr(buffer);
+		Marshal.FreeHGlobal(bufferPtr);
+	}
+
+	internal unsafe static string ToManagedString(sbyte* pszIn)
+	{
+		IntPtr intPtr = new IntPtr(pszIn);
+		return Marshal.PtrToStringAnsi(intPtr);
+	}
+
+	internal unsafe static string ToManagedString(char* pszIn)
+	{
+		IntPtr intPtr = new IntPtr(pszIn);
+		return Marshal.PtrToStringUni(intPtr);
+	}
+
+	internal static Type GetNetType(ushort eType)
+	{
+		return eType switch
+		{
+			4168 => typeof(object), 
+			72 => typeof(object), 
+			0 => typeof(object), 
+			11 => typeof(float), 
+			12 => typeof(double), 
+			13 => typeof(decimal), 
+			1 => typeof(bool), 
+			2 => typeof(byte), 
+			3 => typeof(ushort), 
+			4 => typeof(uint), 
+			5 => typeof(ulong), 
+			14 => typeof(ulong), 
+			15 => typeof(IntPtr), 
+			6 => typeof(sbyte), 
+			7 => typeof(short), 
+			8 => typeof(int), 
+			9 => typeof(long), 
+			10 => typeof(decimal), 
+			20 => typeof(object), 
+			21 => typeof(string), 
+			22 => typeof(string), 
+			23 => typeof(string), 
+			110 => typeof(string), 
+			17 => typeof(char), 
+			81 => typeof(char), 
+			16 => typeof(string), 
+			18 => typeof(string), 
+			19 => typeof(string), 
+			24 => typeof(DateTime), 
+			25 => typeof(DateTime), 
+			26 => typeof(DateTime), 
+			27 => typeof(TimeSpan), 
+			129 => typeof(DateTime), 
+			128 => typeof(DateTime), 
+			_ => typeof(object), 
+		};
+	}
+
+	internal unsafe static ushort ConvertToVM(object pObject, IVMExterne* piVM, CXError* pclError, void* pVal, int* pbSpecial)
+	{
+		Type type = null;
+		if (pObject != null)
+		{
+			type = pObject.GetType();
+		}
+		return bmx(pObject, type, piVM, pclError, pVal, pbSpecial);
+	}
+
+	internal static Array AsArray(object pNetObject)
+	{
+		return pNetObject as Array;
+	}
+
+	internal unsafe static TypeHandle* AllocTypeHandle(TypeHandle* slot, Type t)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(t);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeTypeHandle(TypeHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	internal unsafe static MethodInfoArrayHandle* AllocMethodInfoArray(MethodInfoArrayHandle* slot, MethodInfo[] t)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(t);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeMethodInfoArray(MethodInfoArrayHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	internal unsafe static object GetChannelTarget(ChannelHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return handle.Target;
+	}
+
+	internal unsafe static void ReleaseVMAccess(object sender, EventArgs e)
+	{
+		if (gpclAccesVM != null)
+		{
+			dwl(gpclAccesVM, 1u);
+		}
+		gpclAccesVM = null;
+	}
+
+	internal unsafe static void DestroyNetString(WLangage.Runtime.CNetString* t)
+	{
+		dwg((ContextToken*)t);
+	}
+
+	internal unsafe static void DeleteAssembly(CDotNetAssembly* t)
+	{
+		if (t != null)
+		{
+			DestroyAssembly(t, 1u);
+		}
+	}
+
+	internal unsafe static void* DestroyAssembly(CDotNetAssembly* t, uint flags)
+	{
+		brx(t);
+		if ((flags & 1u) != 0)
+		{
+			delete(t);
+		}
+		return t;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool IsDynamicAssembly(CDotNetAssembly* t)
+	{
+		return false;
+	}
+
+	internal unsafe static CDotNetType* FindType(CDotNetAssembly* t, char* pszTypeName)
+	{
+		Type netType = bsf(t, pszTypeName);
+		if (netType == null)
+		{
+			return null;
+		}
+		CDotNetType* typeMemory = (CDotNetType*)@new(64ul);
+		CDotNetType* result;
+		try
+		{
+			if (typeMemory != null)
+			{
+				result = blz(typeMemory, netType);
+			}
+			else
+			{
+				result = null;
+			}
+		}
+		catch
+		{
+			delete(typeMemory);
+			throw;
+		}
+		return result;
+	}
+
+	internal unsafe static int HasType(CDotNetAssembly* t, char* pszTypeName)
+	{
+		int result;
+		if (bsf(t, pszTypeName) == null)
+		{
+			result = 0;
+		}
+		else
+		{
+			result = 1;
+		}
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static FileHandle* AllocAssemblyHandle(FileHandle* slot)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeAssemblyHandle(FileHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static FileHandle* SetAssembly(FileHandle* slot, Assembly t)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		handle.Target = t;
+		return slot;
+	}
+
+	internal unsafe static Assembly GetAssembly(FileHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (Assembly)handle.Target;
+	}
+
+	internal unsafe static Assembly GetAssemblyValue(FileHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (Assembly)handle.Target;
+	}
+
+	internal unsafe static ModuleArrayHandle* AllocModuleArray(ModuleArrayHandle* slot, Module[] t)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(t);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeModuleArray(ModuleArrayHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static ModuleArrayHandle* SetModuleArray(ModuleArrayHandle* slot, Module[] t)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		handle.Target = t;
+		return slot;
+	}
+
+	internal unsafe static Module[] GetModuleArray(ModuleArrayHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (Module[])handle.Target;
+	}
+
+	internal unsafe static Module[] GetModuleArrayValue(ModuleArrayHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (Module[])handle.Target;
+	}
+
+	internal unsafe static void DeleteConstructor(CDotNetConstructor* t)
+	{
+		if (t != null)
+		{
+			DestroyConstructor(t, 1u);
+		}
+	}
+
+	internal unsafe static void* DestroyConstructor(CDotNetConstructor* t, uint flags)
+	{
+		bsy(t);
+		if ((flags & 1u) != 0)
+		{
+			delete(t);
+		}
+		return t;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static FolderHandle* AllocConstructorHandle(FolderHandle* slot)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeConstructorHandle(FolderHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static FolderHandle* SetConstructor(FolderHandle* slot, ConstructorInfo t)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		handle.Target = t;
+		return slot;
+	}
+
+	internal unsafe static ConstructorInfo GetConstructor(FolderHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (ConstructorInfo)handle.Target;
+	}
+
+	internal unsafe static uint GetMajorVersion(CDotNetExecution* t)
+	{
+		return 5u;
+	}
+
+	internal unsafe static uint GetMinorVersion(CDotNetExecution* t)
+	{
+		return 3u;
+	}
+
+	internal unsafe static int GetRevision(CDotNetExecution* t)
+	{
+		return 20;
+	}
+
+	internal unsafe static int CompareInstances(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2)
+	{
+		return bvz((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2);
+	}
+
+	internal unsafe static IDotNetInstance* ApplyBinaryOperation(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2, STOperationDotNet* pstOperation)
+	{
+		return (IDotNetInstance*)bwc((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
+	}
+
+	internal unsafe static IDotNetInstance* ApplyBinaryOperationEx(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2, STOperationDotNet* pstOperation)
+	{
+		return (IDotNetInstance*)bwd((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
+	}
+
+	internal unsafe static IDotNetInstance* ApplyBinaryOperationCompat(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2, STOperationDotNet* pstOperation)
+	{
+		return (IDotNetInstance*)bwe((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
+	}
+
+	internal unsafe static IDotNetInstance* ApplyUnaryOperation(CDotNetExecution* t, IDotNetInstance* piObj, STOperationDotNet* pstOperation)
+	{
+		return (IDotNetInstance*)bwf((CDotNetInstance*)piObj, pstOperation);
+	}
+
+	internal unsafe static int GetIntegerValue(CDotNetExecution* t, IDotNetInstance* piObjet, int* nValeur, STOperationDotNet* pstOperation)
+	{
+		return bwg((CDotNetInstance*)piObjet, nValeur, pstOperation);
+	}
+
+	internal unsafe static int CreateInstanceFromStack(CDotNetExecution* t, CSLevel* pclPile, IDotNetInstance** piObjet, STOperationDotNet* pstOperation)
+	{
+		object pVariant = null;
+		if (cdx(ref pVariant, pclPile, null, pstOperation) == 0)
+		{
+			return 0;
+		}
+		CDotNetType* typeMemory = (CDotNetType*)@new(64ul);
+		CDotNetType* dotNetType;
+		try
+		{
+			if (typeMemory != null)
+			{
+				dotNetType = blz(typeMemory, pVariant.GetType());
+			}
+			else
+			{
+				dotNetType = null;
+			}
+		}
+		catch
+		{
+			delete(typeMemory);
+			throw;
+		}
+		if (dotNetType == null)
+		{
+			return 0;
+		}
+		CDotNetInstance* instanceMemory = (CDotNetInstance*)@new(40ul);
+		CDotNetInstance* instance;
+		try
+		{
+			if (instanceMemory != null)
+			{
+				instance = bvk(instanceMemory, dotNetType);
+			}
+			else
+			{
+				instance = null;
+			}
+		}
+		catch
+		{
+			delete(instanceMemory);
+			throw;
+		}
+		if (instance == null)
+		{
+			return 0;
+		}
+		bvo(instance, pVariant);
+		*piObjet = (IDotNetInstance*)instance;
+		return 1;
+	}
+
+	internal unsafe static void DeleteField(CDotNetField* t)
+	{
+		if (t != null)
+		{
+			DestroyField(t, 1u);
+		}
+	}
+
+	internal unsafe static void* DestroyField(CDotNetField* t, uint flags)
+	{
+		buj(t);
+		if ((flags & 1u) != 0)
+		{
+			delete(t);
+		}
+		return t;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static GroupHandle* AllocFieldHandle(GroupHandle* slot)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeFieldHandle(GroupHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static GroupHandle* SetField(GroupHandle* slot, FieldInfo t)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		handle.Target = t;
+		return slot;
+	}
+
+	internal unsafe static FieldInfo GetField(GroupHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (FieldInfo)handle.Target;
+	}
+
+	internal unsafe static void* DestroyAssemblyInfo(CDotNetFinder.CAssemblyInfo* t, uint flags)
+	{
+		buv(t);
+		if ((flags & 1u) != 0)
+		{
+			delete(t);
+		}
+		return t;
+	}
+
+	internal unsafe static int AddSearchDirectory(CDotNetFinder* t, char* pszDir)
+	{
+		bvj(t, ToManagedString(pszDir), false, true);
+		return 1;
+	}
+
+	internal unsafe static CDotNetInstance* CreateEnumInstance(int nValeur, Type pclNetType, STOperationDotNet* pstOperation)
+	{
+		object value = Enum.ToObject(pclNetType, nValeur);
+		CDotNetType* typeMemory = (CDotNetType*)@new(64ul);
+		CDotNetType* pclType;
+		try
+		{
+			if (typeMemory != null)
+			{
+				pclType = blz(typeMemory, pclNetType);
+			}
+			else
+			{
+				pclType = null;
+			}
+		}
+		catch
+		{
+			delete(typeMemory);
+			throw;
+		}
+		if (pclType == null)
+		{
+			return null;
+		}
+		CDotNetInstance* t = (CDotNetInstance*)@new(40ul);
+		CDotNetInstance* result;
+		try
+		{
+			if (t != null)
+			{
+				result = bvk(t, pclType);
+			}
+			else
+			{
+				result = null;
+			}
+		}
+		catch
+		{
+			delete(t);
+			throw;
+		}
+		if (result == null)
+		{
+			return null;
+		}
+		bvo(result, value);
+		return result;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static ChannelHandle* AllocObjectHandle(ChannelHandle* slot)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeObjectHandle(ChannelHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static ChannelHandle* SetObject(ChannelHandle* slot, object t)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		handle.Target = t;
+		return slot;
+	}
+
+	internal unsafe static void* DestroyAssemblyName(CDotNetLoader.STNomAssemblage* t, uint flags)
+	{
+		ReleaseAssemblyName(t);
+		if ((flags & 1u) != 0)
+		{
+			delete(t);
+		}
+		return t;
+	}
+
+	internal unsafe static void ReleaseAssemblyName(CDotNetLoader.STNomAssemblage* t)
+	{
+		dfn((CTString*)t);
+	}
+
+	internal unsafe static IDotNetAssembly* LoadAssembly(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
+	{
+		dng(pclErreur);
+		return (IDotNetAssembly*)bws(t, pszFileName, pclErreur);
+	}
+
+	internal unsafe static IDotNetAssembly* LoadAssemblyFrom(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
+	{
+		dng(pclErreur);
+		return (IDotNetAssembly*)bwu(t, pszFileName, pclErreur);
+	}
+
+	internal unsafe static IDotNetAssembly* LoadAssemblyFile(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
+	{
+		dng(pclErreur);
+		return (IDotNetAssembly*)bww(t, pszFileName, pclErreur);
+	}
+
+	internal unsafe static CDotNetLoader.STNomAssemblage* InitAssemblyName(CDotNetLoader.STNomAssemblage* t)
+	{
+		dfm((CTString*)t);
+		return t;
+	}
+
+	internal unsafe static int IsAssemblyLoaded(CDotNetLoader* t, char* pszFullPath)
+	{
+		return 0;
+	}
+
+	internal unsafe static IDotNetAssembly* FindLoadedAssembly(CDotNetLoader* t, char* pszFileName)
+	{
+		return null;
+	}
+
+	internal unsafe static Type GetHandleType(TypeHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (Type)handle.Target;
+	}
+
+	internal unsafe static TypeArrayHandle* AllocTypeArray(TypeArrayHandle* slot, Type[] t)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(t);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeTypeArray(TypeArrayHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	internal unsafe static Type[] GetTypeArray(TypeArrayHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (Type[])handle.Target;
+	}
+
+	internal unsafe static void DeleteMethod(CDotNetMethod* t)
+	{
+		if (t != null)
+		{
+			DestroyMethod(t, 1u);
+		}
+	}
+
+	internal unsafe static void* DestroyMethod(CDotNetMethod* t, uint flags)
+	{
+		bxy(t);
+		if ((flags & 1u) != 0)
+		{
+			delete(t);
+		}
+		return t;
+	}
+
+	internal unsafe static int GetMethodFlags(CDotNetMethod* t)
+	{
+		return 0;
+	}
+
+	internal unsafe static IDotNetInstance* WrapException(Exception pException)
+	{
+		CDotNetInstance* instanceMemory = (CDotNetInstance*)@new(40ul);
+		CDotNetInstance* result;
+		try
+		{
+			if (instanceMemory != null)
+			{
+				CDotNetType* typeMemory = (CDotNetType*)@new(64ul);
+				CDotNetType* pclType;
+				try
+				{
+					if (typeMemory != null)
+					{
+						pclType = blz(typeMemory, pException.GetType());
+					}
+					else
+					{
+						pclType = null;
+					}
+				}
+				catch
+				{
+					delete(typeMemory);
+					throw;
+				}
+				result = bvk(instanceMemory, pclType);
+			}
+			else
+			{
+				result = null;
+			}
+		}
+		catch
+		{
+			delete(instanceMemory);
+			throw;
+		}
+		bvo(result, pException);
+		return (IDotNetInstance*)result;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static MethodHandle* AllocMethodHandle(MethodHandle* slot)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static void FreeMethodHandle(MethodHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		handle.Free();
+		*(long*)t = 0L;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static MethodHandle* SetMethod(MethodHandle* slot, MethodInfo t)
+	{
+		IntPtr value = new IntPtr(*(long*)slot);
+		GCHandle handle = (GCHandle)value;
+		handle.Target = t;
+		return slot;
+	}
+
+	internal unsafe static MethodInfo GetMethod(MethodHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (MethodInfo)handle.Target;
+	}
+
+	internal unsafe static MethodInfo GetMethodValue(MethodHandle* t)
+	{
+		IntPtr value = new IntPtr(*(long*)t);
+		GCHandle handle = (GCHandle)value;
+		return (MethodInfo)handle.Target;
+	}
+
+	[DebuggerStepThrough]
+	internal unsafe static StreamHandle* AllocStreamHandle(StreamHandle* slot)
+	{
+		IntPtr value = (IntPtr)GCHandle.Alloc(null);
+		*(long*)slot = (long)value.ToPointer();
+		return slot;
+	}
+}
