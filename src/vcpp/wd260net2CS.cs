@@ -13,6 +13,10 @@ internal partial class Module1
     [DllImport("msvcr100.dll", EntryPoint = "??3@YAXPEAX@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public unsafe extern static void delete(void* p0);
+    [SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcr100.dll", EntryPoint = "??2@YAPEAX_K@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    public unsafe extern static void* @new(ulong p0);
     [DebuggerStepThrough]
     internal unsafe static void FreeExceptionHandle(StreamHandle* t)
     {
@@ -348,7 +352,7 @@ namespace WLangage.Runtime
                 return null;
             }
             CSLevel* ptr = Module1.dpa(Module1.gpclAccesVM, nIndice);
-            Type type = Module1.bmw(Module1.dwn(ptr));
+            Type type = Module1.GetNetType(Module1.dwn(ptr));
             result = null;
             Module1.bmy(ref result, Module1.dwn(ptr), type, (void*)ptr, Module1.doi(Module1.gpclAccesVM), Module1.dps(Module1.gpclAccesVM));
             return result;
