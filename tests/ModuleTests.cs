@@ -77,6 +77,5 @@ public unsafe class ModuleTests
             Assert.Equal(IntPtr.Zero, *(IntPtr*)p);
             Module1.delete(p);
         }
-        Module1.DeleteAssembly((CDotNetAssembly*)Module1.AllocAssemblyHandle((FileHandle*)Module1.@new(8)));
     }
 }

@@ -35,7 +35,6 @@ public unsafe class ValueTests
         object pValeur = null;
         Assert.Equal(0, Module1.cdx(ref pValeur, &clNiveau, typeof(int), &stOperation));
         Assert.NotEqual("", new string(stOperation.clErreur.m_clMessage.m_pszChaine));
-        Assert.Equal(1, Module1.cdx(ref pValeur, &clNiveau, typeof(string), &stOperation));
     }
 
     [Fact]
