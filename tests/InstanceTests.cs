@@ -78,6 +78,7 @@ public unsafe class InstanceTests
         Assert.True(Module1.CompareInstances(&clExecution, piUn, piDeux) < 0);
         Assert.Equal(0, Module1.CompareInstances(&clExecution, piUn, Instance(1.5m)));
         Assert.NotEqual(0, Module1.CompareInstances(&clExecution, Instance(new object()), Instance(new object())));
+        Assert.NotEqual(0, Module1.CompareInstances(&clExecution, piUn, Instance(1)));
         stOperation.eOperation = STOperationDotNet.EOperation.Plus;
         Assert.Equal(3.25m, Objet(Module1.ApplyBinaryOperation(&clExecution, piUn, piDeux, &stOperation)));
         stOperation.eOperation = STOperationDotNet.EOperation.Mult;
@@ -94,6 +95,9 @@ public unsafe class InstanceTests
         stOperation.eOperation = STOperationDotNet.EOperation.Plus;
         Assert.True(Module1.ApplyBinaryOperation(&clExecution, piVersion, piVersion, &stOperation) == null);
         Assert.Contains("op_Addition", new string(stOperation.clErreur.m_clMessage.m_pszChaine));
+        stOperation.eOperation = STOperationDotNet.EOperation.Div;
+        Assert.True(Module1.ApplyBinaryOperation(&clExecution, piUn, Instance(0m), &stOperation) == null);
+        Assert.Equal(new DivideByZeroException().Message, new string(stOperation.clErreur.m_clMessage.m_pszChaine));
         Module1.dng(&stOperation.clErreur);
         Assert.Equal(0, Module1.GetIntegerValue(&clExecution, piVersion, &nValeur, &stOperation));
         Assert.NotEqual("", new string(stOperation.clErreur.m_clMessage.m_pszChaine));

@@ -356,7 +356,7 @@ internal partial class Module1
     {
         object pclObjet1 = GetChannelTarget(&pclObj1->m_hObjet);
         object pclObjet2 = GetChannelTarget(&pclObj2->m_hObjet);
-        if (pclObjet1 is IComparable pclComparable)
+        if (pclObjet1 is IComparable pclComparable && pclObjet1.GetType().IsInstanceOfType(pclObjet2))
         {
             return pclComparable.CompareTo(pclObjet2);
         }
@@ -407,7 +407,15 @@ internal partial class Module1
             MethodInfo pclMethode = pclType.GetMethod(pszOperateur, BindingFlags.Public | BindingFlags.Static, null, tabType, null);
             if (pclMethode != null)
             {
-                return pclNouvelleInstance(pclMethode.Invoke(null, tabOperande));
+                try
+                {
+                    return pclNouvelleInstance(pclMethode.Invoke(null, tabOperande));
+                }
+                catch (TargetInvocationException ex)
+                {
+                    GetExceptionMessage(&pstOperation->clErreur.m_clMessage, ex.InnerException);
+                    return null;
+                }
             }
         }
         CopyString(&pstOperation->clErreur.m_clMessage, "The type " + tabType[0].FullName + " has no operator " + pszOperateur + ".");
