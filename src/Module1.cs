@@ -36,42 +36,42 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsInitialization()
 	{
-		return (bkt() && !hv) || (bku() && !hy && __native_startup_state == __enative_startup_state.__uninitialized);
+		return (HasPerProcess() && !InitializedPerProcess) || (HasNative() && !InitializedNative && __native_startup_state == __enative_startup_state.__uninitialized);
 	}
 
 	internal static void ResetInitializedFlag()
 	{
-		ht = 0;
+		Initialized = 0;
 	}
 
 	internal static void ResetUninitializedFlag()
 	{
-		hr = 0;
+		Uninitialized = 0;
 	}
 
 	internal static void ResetVtablesFlag()
 	{
-		hi = false;
+		InitializedVtables = false;
 	}
 
 	internal static void ResetNativeProgress()
 	{
-		hg = b.Progress.State.NotStarted;
+		NativeProgress = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
 	internal static void ResetProcessProgress()
 	{
-		ho = b.Progress.State.NotStarted;
+		ProcessProgress = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
 	internal static void ResetAppDomainProgress()
 	{
-		hw = b.Progress.State.NotStarted;
+		AppDomainProgress = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
 	internal static void ResetVtablesProgress()
 	{
-		hl = b.Progress.State.NotStarted;
+		VtablesProgress = CrtImplementationDetails.Progress.State.NotStarted;
 	}
 
 	internal static void RunAppExitCallback()
@@ -82,14 +82,14 @@ internal partial class Module1
 	internal unsafe static int UninitializeDefaultDomain(void* cookie)
 	{
 		_exit_callback();
-		hv = false;
-		if (ic)
+		InitializedPerProcess = false;
+		if (StartedNativeRuntime)
 		{
 			_cexit();
 			__native_startup_state = __enative_startup_state.__uninitialized;
-			ic = false;
+			StartedNativeRuntime = false;
 		}
-		hy = false;
+		InitializedNative = false;
 		return 0;
 	}
 
@@ -97,43 +97,43 @@ internal partial class Module1
 	[PrePrepareMethod]
 	internal static void OnDomainUnload(object source, EventArgs arguments)
 	{
-		if (ht != 0 && Interlocked.Exchange(ref hr, 1) == 0)
+		if (Initialized != 0 && Interlocked.Exchange(ref Uninitialized, 1) == 0)
 		{
-			bool lastReference = Interlocked.Decrement(ref hz) == 0;
+			bool lastReference = Interlocked.Decrement(ref DomainCount) == 0;
 			_app_exit_callback();
 			if (lastReference)
 			{
-				bli();
+				UninitializeInDefaultDomain();
 			}
 		}
 	}
 
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void CleanupModule(b.LanguageSupport* t, Exception innerException)
+	internal unsafe static void CleanupModule(CrtImplementationDetails.LanguageSupport* t, Exception innerException)
 	{
 		try
 		{
-			bool lastReference = Interlocked.Decrement(ref hz) == 0;
+			bool lastReference = Interlocked.Decrement(ref DomainCount) == 0;
 			RunAppExitCallback();
 			if (lastReference)
 			{
-				bli();
+				UninitializeInDefaultDomain();
 			}
 		}
 		catch (Exception ex)
 		{
-			cef(innerException, ex);
+			ThrowModuleUnloadException(innerException, ex);
 		}
 		catch
 		{
-			cef(innerException, null);
+			ThrowModuleUnloadException(innerException, null);
 		}
 	}
 
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void InitializeModule(b.LanguageSupport* t)
+	internal unsafe static void InitializeModule(CrtImplementationDetails.LanguageSupport* t)
 	{
 		bool registered = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
@@ -146,10 +146,10 @@ internal partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref hz);
+				Interlocked.Increment(ref DomainCount);
 				registered = true;
 			}
-			blf(t);
+			RunInitializationPhases(t);
 		}
 		catch (Exception ex)
 		{
@@ -157,7 +157,7 @@ internal partial class Module1
 			{
 				CleanupModule(t, ex);
 			}
-			ced(GetSlotString((GcHandleSlot*)t), ex);
+			ThrowModuleLoadException(GetSlotString((GcHandleSlot*)t), ex);
 		}
 		catch
 		{
@@ -165,11 +165,11 @@ internal partial class Module1
 			{
 				CleanupModule(t, null);
 			}
-			ced(GetSlotString((GcHandleSlot*)t), (Exception)null);
+			ThrowModuleLoadException(GetSlotString((GcHandleSlot*)t), (Exception)null);
 		}
 	}
 
-	internal unsafe static void FreeLanguageSupportHandle(b.LanguageSupport* t)
+	internal unsafe static void FreeLanguageSupportHandle(CrtImplementationDetails.LanguageSupport* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;

@@ -18,7 +18,7 @@ internal partial class Module1
 
     internal unsafe static void gInitModule()
     {
-        b.LanguageSupport languageSupport;
+        CrtImplementationDetails.LanguageSupport languageSupport;
         IntPtr value = (IntPtr)GCHandle.Alloc(null);
         *(long*)&languageSupport = (long)value.ToPointer();
         try

@@ -15,7 +15,7 @@ internal struct GcHandleSlot
     public long m_hHandle;
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     internal class Progress
     {
@@ -38,68 +38,68 @@ internal partial class Module1
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static uint __native_vcclrit_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
-    internal static int ht;
-    internal static int hr;
-    internal static int hz;
-    internal static bool hv;
-    internal static bool hy;
-    internal static bool hi;
-    internal static bool ic;
-    internal static b.Progress.State hg;
-    internal static b.Progress.State ho;
-    internal static b.Progress.State hw;
-    internal static b.Progress.State hl;
+    internal static int Initialized;
+    internal static int Uninitialized;
+    internal static int DomainCount;
+    internal static bool InitializedPerProcess;
+    internal static bool InitializedNative;
+    internal static bool InitializedVtables;
+    internal static bool StartedNativeRuntime;
+    internal static CrtImplementationDetails.Progress.State NativeProgress;
+    internal static CrtImplementationDetails.Progress.State ProcessProgress;
+    internal static CrtImplementationDetails.Progress.State AppDomainProgress;
+    internal static CrtImplementationDetails.Progress.State VtablesProgress;
 
     // The module has per-process (managed) parts.
-    internal static bool bkt()
+    internal static bool HasPerProcess()
     {
         return true;
     }
 
     // The module has native parts.
-    internal static bool bku()
+    internal static bool HasNative()
     {
         return true;
     }
 
-    internal unsafe static void blf(b.LanguageSupport* t)
+    internal unsafe static void RunInitializationPhases(CrtImplementationDetails.LanguageSupport* t)
     {
         SetSlotString((GcHandleSlot*)t, "The C++ module failed to initialize the vtables.\n");
-        hl = b.Progress.State.Started;
-        hi = true;
-        hl = b.Progress.State.Finished;
+        VtablesProgress = CrtImplementationDetails.Progress.State.Started;
+        InitializedVtables = true;
+        VtablesProgress = CrtImplementationDetails.Progress.State.Finished;
         SetSlotString((GcHandleSlot*)t, "The C++ module failed to initialize its native code.\n");
-        hg = b.Progress.State.Started;
-        if (bku() && !hy && __native_startup_state == __enative_startup_state.__uninitialized)
+        NativeProgress = CrtImplementationDetails.Progress.State.Started;
+        if (HasNative() && !InitializedNative && __native_startup_state == __enative_startup_state.__uninitialized)
         {
             __native_startup_state = __enative_startup_state.__initializing;
-            ic = true;
+            StartedNativeRuntime = true;
             __native_startup_state = __enative_startup_state.__initialized;
         }
-        hy = true;
-        hg = b.Progress.State.Finished;
+        InitializedNative = true;
+        NativeProgress = CrtImplementationDetails.Progress.State.Finished;
         SetSlotString((GcHandleSlot*)t, "The C++ module failed to initialize its per-process data.\n");
-        ho = b.Progress.State.Started;
-        hv = true;
-        ho = b.Progress.State.Finished;
+        ProcessProgress = CrtImplementationDetails.Progress.State.Started;
+        InitializedPerProcess = true;
+        ProcessProgress = CrtImplementationDetails.Progress.State.Finished;
         SetSlotString((GcHandleSlot*)t, "The C++ module failed to initialize its per-AppDomain data.\n");
-        hw = b.Progress.State.Started;
+        AppDomainProgress = CrtImplementationDetails.Progress.State.Started;
         AppDomain.CurrentDomain.DomainUnload += OnDomainUnload;
-        hw = b.Progress.State.Finished;
-        ht = 1;
+        AppDomainProgress = CrtImplementationDetails.Progress.State.Finished;
+        Initialized = 1;
     }
 
-    internal unsafe static void bli()
+    internal unsafe static void UninitializeInDefaultDomain()
     {
         UninitializeDefaultDomain(null);
     }
 
-    internal static void ced(string pszMessage, Exception innerException)
+    internal static void ThrowModuleLoadException(string pszMessage, Exception innerException)
     {
         throw new TypeLoadException(pszMessage, innerException);
     }
 
-    internal static void cef(Exception innerException, Exception nestedException)
+    internal static void ThrowModuleUnloadException(Exception innerException, Exception nestedException)
     {
         throw new TypeLoadException("The C++ module failed to unload.\n", nestedException ?? innerException);
     }

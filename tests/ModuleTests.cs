@@ -32,12 +32,12 @@ public unsafe class ModuleTests
     private static void Demarre()
     {
         Sonde sonde = (Sonde)AppDomain.CurrentDomain.GetData("sonde");
-        sonde.bAvant = Module1.ht == 0;
+        sonde.bAvant = Module1.Initialized == 0;
         LiaisonInstance.PrepareAppel();
-        sonde.bDemarre = Module1.ht == 1 && Module1.hw == b.Progress.State.Finished && Module1.gpclAccesVM != null;
+        sonde.bDemarre = Module1.Initialized == 1 && Module1.AppDomainProgress == CrtImplementationDetails.Progress.State.Finished && Module1.gpclAccesVM != null;
         AppDomain.CurrentDomain.DomainUnload += delegate
         {
-            sonde.nDecharge = Module1.hr;
+            sonde.nDecharge = Module1.Uninitialized;
             sonde.bAccesLibere = Module1.gpclAccesVM == null;
         };
     }
