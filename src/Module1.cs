@@ -226,26 +226,26 @@ internal partial class Module1
 
 	internal unsafe static void ToWLDateTime(CDateTime* pclWLDateTime, ref DateTime pNetDateTime)
 	{
-		das((CDateTimeBase*)pclWLDateTime);
-		dap((CDateTimeBase*)pclWLDateTime, pNetDateTime.Year);
-		daq((CDateTimeBase*)pclWLDateTime, pNetDateTime.Month);
-		dar((CDateTimeBase*)pclWLDateTime, pNetDateTime.Day);
-		dal((CDateTimeBase*)pclWLDateTime, pNetDateTime.Hour);
-		dam((CDateTimeBase*)pclWLDateTime, pNetDateTime.Minute);
-		dan((CDateTimeBase*)pclWLDateTime, pNetDateTime.Second);
-		dao((CDateTimeBase*)pclWLDateTime, pNetDateTime.Millisecond);
+		ResetDateTime((CDateTimeBase*)pclWLDateTime);
+		SetYear((CDateTimeBase*)pclWLDateTime, pNetDateTime.Year);
+		SetMonth((CDateTimeBase*)pclWLDateTime, pNetDateTime.Month);
+		SetDay((CDateTimeBase*)pclWLDateTime, pNetDateTime.Day);
+		SetHour((CDateTimeBase*)pclWLDateTime, pNetDateTime.Hour);
+		SetMinute((CDateTimeBase*)pclWLDateTime, pNetDateTime.Minute);
+		SetSecond((CDateTimeBase*)pclWLDateTime, pNetDateTime.Second);
+		SetMillisecond((CDateTimeBase*)pclWLDateTime, pNetDateTime.Millisecond);
 	}
 
 	internal unsafe static object ToNetDateTime(CDateTime* pclWLDateTime)
 	{
-		DateTime dateTime = new DateTime(dba((CDateTimeBase*)pclWLDateTime), dau((CDateTimeBase*)pclWLDateTime), dav((CDateTimeBase*)pclWLDateTime), daw((CDateTimeBase*)pclWLDateTime), dax((CDateTimeBase*)pclWLDateTime), day((CDateTimeBase*)pclWLDateTime), daz((CDateTimeBase*)pclWLDateTime));
+		DateTime dateTime = new DateTime(GetYear((CDateTimeBase*)pclWLDateTime), GetMonth((CDateTimeBase*)pclWLDateTime), GetDay((CDateTimeBase*)pclWLDateTime), GetHour((CDateTimeBase*)pclWLDateTime), GetMinute((CDateTimeBase*)pclWLDateTime), GetSecond((CDateTimeBase*)pclWLDateTime), GetMillisecond((CDateTimeBase*)pclWLDateTime));
 		return dateTime;
 	}
 
 	internal unsafe static void CopyString(CTString* clOut, string clIn)
 	{
 		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn).ToPointer();
-		dfq(clOut, buffer);
+		SetString(clOut, buffer);
 		IntPtr bufferPtr = new IntPtr(buffer);
 		Marshal.FreeHGlobal(bufferPtr);
 	}
@@ -253,7 +253,7 @@ internal partial class Module1
 	internal unsafe static void CopyString(SessionToken* clOut, string clIn)
 	{
 		sbyte* buffer = (sbyte*)Marshal.StringToHGlobalAnsi(clIn).ToPointer();
-		czm(clOut, buffer);
+		SetSessionToken(clOut, buffer);
 		IntPtr bufferPtr = new IntPtr(buffer);
 		Marshal.FreeHGlobal(bufferPtr);
 	}
@@ -261,7 +261,7 @@ internal partial class Module1
 	internal unsafe static void CopyString(ContextToken* clOut, string clIn)
 	{
 		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn).ToPointer();
-		dat(clOut, buffer);
+		SetContextToken(clOut, buffer);
 		IntPtr bufferPtr = new IntPtr(buffer);
 		Marshal.FreeHGlobal(bufferPtr);
 	}
@@ -385,7 +385,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyNetString(WLangage.Runtime.CNetString* t)
 	{
-		dwg((ContextToken*)t);
+		ReleaseContextToken((ContextToken*)t);
 	}
 
 	internal unsafe static void DeleteAssembly(CDotNetAssembly* t)
@@ -841,30 +841,30 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseAssemblyName(CDotNetLoader.STNomAssemblage* t)
 	{
-		dfn((CTString*)t);
+		ReleaseString((CTString*)t);
 	}
 
 	internal unsafe static IDotNetAssembly* LoadAssembly(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
 	{
-		dng(pclErreur);
+		ResetError(pclErreur);
 		return (IDotNetAssembly*)bws(t, pszFileName, pclErreur);
 	}
 
 	internal unsafe static IDotNetAssembly* LoadAssemblyFrom(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
 	{
-		dng(pclErreur);
+		ResetError(pclErreur);
 		return (IDotNetAssembly*)bwu(t, pszFileName, pclErreur);
 	}
 
 	internal unsafe static IDotNetAssembly* LoadAssemblyFile(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
 	{
-		dng(pclErreur);
+		ResetError(pclErreur);
 		return (IDotNetAssembly*)bww(t, pszFileName, pclErreur);
 	}
 
 	internal unsafe static CDotNetLoader.STNomAssemblage* InitAssemblyName(CDotNetLoader.STNomAssemblage* t)
 	{
-		dfm((CTString*)t);
+		InitString((CTString*)t);
 		return t;
 	}
 

@@ -97,7 +97,7 @@ internal partial class Module1
 
     internal unsafe static void buv(CDotNetFinder.CAssemblyInfo* t)
     {
-        dfn(&t->m_clChemin);
+        ReleaseString(&t->m_clChemin);
     }
 
     internal unsafe static CDotNetAssembly* bws(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
@@ -216,7 +216,7 @@ internal partial class Module1
                 *(char*)pVal = cValeur;
                 return 17;
             case string pszValeur:
-                dfm((CTString*)pVal);
+                InitString((CTString*)pVal);
                 CopyString((CTString*)pVal, pszValeur);
                 return 21;
             case DateTime dtValeur:
@@ -344,7 +344,7 @@ internal partial class Module1
             ParameterInfo[] tabParametre = pclConstructeur.GetParameters();
             if (tabParametre.Length == nNbParamPile && cds(pclPile, nNbParamPile, tabParametre, pstOperation) != null)
             {
-                dng(&pstOperation->clErreur);
+                ResetError(&pstOperation->clErreur);
                 return pclConstructeur;
             }
         }

@@ -41,117 +41,117 @@ internal struct CDateTime
 
 internal partial class Module1
 {
-    internal unsafe static void dfm(CTString* t)
+    internal unsafe static void InitString(CTString* t)
     {
         t->m_pszChaine = null;
     }
 
-    internal unsafe static void dfq(CTString* t, char* pszSource)
+    internal unsafe static void SetString(CTString* t, char* pszSource)
     {
         char* pszCopie = (char*)Marshal.StringToHGlobalUni(new string(pszSource));
-        dfn(t);
+        ReleaseString(t);
         t->m_pszChaine = pszCopie;
     }
 
-    internal unsafe static void dfn(CTString* t)
+    internal unsafe static void ReleaseString(CTString* t)
     {
         Marshal.FreeHGlobal((IntPtr)t->m_pszChaine);
         t->m_pszChaine = null;
     }
 
-    internal unsafe static void czm(SessionToken* t, sbyte* pszSource)
+    internal unsafe static void SetSessionToken(SessionToken* t, sbyte* pszSource)
     {
         sbyte* pszCopie = (sbyte*)Marshal.StringToHGlobalAnsi(new string(pszSource));
         Marshal.FreeHGlobal((IntPtr)t->m_pszChaine);
         t->m_pszChaine = pszCopie;
     }
 
-    internal unsafe static void dat(ContextToken* t, char* pszSource)
+    internal unsafe static void SetContextToken(ContextToken* t, char* pszSource)
     {
-        dfq((CTString*)t, pszSource);
+        SetString((CTString*)t, pszSource);
     }
 
-    internal unsafe static void dwg(ContextToken* t)
+    internal unsafe static void ReleaseContextToken(ContextToken* t)
     {
-        dfn((CTString*)t);
+        ReleaseString((CTString*)t);
     }
 
-    internal unsafe static void dng(CXError* t)
+    internal unsafe static void ResetError(CXError* t)
     {
-        dfn(&t->m_clMessage);
+        ReleaseString(&t->m_clMessage);
     }
 
-    internal unsafe static void das(CDateTimeBase* t)
+    internal unsafe static void ResetDateTime(CDateTimeBase* t)
     {
         *t = default(CDateTimeBase);
     }
 
-    internal unsafe static void dap(CDateTimeBase* t, int nAnnee)
+    internal unsafe static void SetYear(CDateTimeBase* t, int nAnnee)
     {
         t->m_nAnnee = nAnnee;
     }
 
-    internal unsafe static void daq(CDateTimeBase* t, int nMois)
+    internal unsafe static void SetMonth(CDateTimeBase* t, int nMois)
     {
         t->m_nMois = nMois;
     }
 
-    internal unsafe static void dar(CDateTimeBase* t, int nJour)
+    internal unsafe static void SetDay(CDateTimeBase* t, int nJour)
     {
         t->m_nJour = nJour;
     }
 
-    internal unsafe static void dal(CDateTimeBase* t, int nHeure)
+    internal unsafe static void SetHour(CDateTimeBase* t, int nHeure)
     {
         t->m_nHeure = nHeure;
     }
 
-    internal unsafe static void dam(CDateTimeBase* t, int nMinute)
+    internal unsafe static void SetMinute(CDateTimeBase* t, int nMinute)
     {
         t->m_nMinute = nMinute;
     }
 
-    internal unsafe static void dan(CDateTimeBase* t, int nSeconde)
+    internal unsafe static void SetSecond(CDateTimeBase* t, int nSeconde)
     {
         t->m_nSeconde = nSeconde;
     }
 
-    internal unsafe static void dao(CDateTimeBase* t, int nMilliseconde)
+    internal unsafe static void SetMillisecond(CDateTimeBase* t, int nMilliseconde)
     {
         t->m_nMilliseconde = nMilliseconde;
     }
 
-    internal unsafe static int dba(CDateTimeBase* t)
+    internal unsafe static int GetYear(CDateTimeBase* t)
     {
         return t->m_nAnnee;
     }
 
-    internal unsafe static int dau(CDateTimeBase* t)
+    internal unsafe static int GetMonth(CDateTimeBase* t)
     {
         return t->m_nMois;
     }
 
-    internal unsafe static int dav(CDateTimeBase* t)
+    internal unsafe static int GetDay(CDateTimeBase* t)
     {
         return t->m_nJour;
     }
 
-    internal unsafe static int daw(CDateTimeBase* t)
+    internal unsafe static int GetHour(CDateTimeBase* t)
     {
         return t->m_nHeure;
     }
 
-    internal unsafe static int dax(CDateTimeBase* t)
+    internal unsafe static int GetMinute(CDateTimeBase* t)
     {
         return t->m_nMinute;
     }
 
-    internal unsafe static int day(CDateTimeBase* t)
+    internal unsafe static int GetSecond(CDateTimeBase* t)
     {
         return t->m_nSeconde;
     }
 
-    internal unsafe static int daz(CDateTimeBase* t)
+    internal unsafe static int GetMillisecond(CDateTimeBase* t)
     {
         return t->m_nMilliseconde;
     }

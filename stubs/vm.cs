@@ -138,12 +138,12 @@ internal partial class Module1
         {
             if (GetNetType(t->m_pclPile[i].m_eType) == typeof(string))
             {
-                dfn((CTString*)(t->m_pclPile + i));
+                ReleaseString((CTString*)(t->m_pclPile + i));
             }
         }
         t->m_nNbValeur = 0;
         t->m_nErreur = 0;
-        dng(&t->m_clErreur);
+        ResetError(&t->m_clErreur);
     }
 
     internal unsafe static int dpr(CAccesVM* t)

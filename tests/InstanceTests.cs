@@ -98,7 +98,7 @@ public unsafe class InstanceTests
         stOperation.eOperation = STOperationDotNet.EOperation.Div;
         Assert.True(Module1.ApplyBinaryOperation(&clExecution, piUn, Instance(0m), &stOperation) == null);
         Assert.Equal(new DivideByZeroException().Message, new string(stOperation.clErreur.m_clMessage.m_pszChaine));
-        Module1.dng(&stOperation.clErreur);
+        Module1.ResetError(&stOperation.clErreur);
         Assert.Equal(0, Module1.GetIntegerValue(&clExecution, piVersion, &nValeur, &stOperation));
         Assert.NotEqual("", new string(stOperation.clErreur.m_clMessage.m_pszChaine));
     }

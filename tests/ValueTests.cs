@@ -64,6 +64,6 @@ public unsafe class ValueTests
         Assert.StartsWith("System.InvalidOperationException: raison", new string(clTexte.m_pszChaine));
         Module1.GetAssemblyLocation(typeof(Module1).Assembly, &clTexte);
         Assert.Equal(typeof(Module1).Assembly.Location, new string(clTexte.m_pszChaine));
-        Module1.dfn(&clTexte);
+        Module1.ReleaseString(&clTexte);
     }
 }
