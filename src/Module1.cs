@@ -220,7 +220,7 @@ internal partial class Module1
 
 	internal unsafe static ushort StoreDecimal(void* pVal, decimal stDecimal, IVMExterne* piVM)
 	{
-		*(long*)pVal = bmk(stDecimal, piVM);
+		*(long*)pVal = DecimalToCurrency(stDecimal, piVM);
 		return 13;
 	}
 
@@ -378,7 +378,7 @@ internal partial class Module1
 	{
 		if (gpclAccesVM != null)
 		{
-			dwl(gpclAccesVM, 1u);
+			DestroyVMAccess(gpclAccesVM, 1u);
 		}
 		gpclAccesVM = null;
 	}

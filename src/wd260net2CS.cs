@@ -319,7 +319,7 @@ namespace WLangage.Runtime
         private static long ms_nNextInstanceID;
         public static unsafe void AppelMethodeStatique(int nIdentifiantContexte, ulong qwIdObjet, uint dwIdCode, int nOptions)
         {
-            if (Module1.dor(Module1.gpclAccesVM, (ulong)nIdentifiantContexte, qwIdObjet, dwIdCode, nOptions) == 0)
+            if (Module1.CallStaticMethod(Module1.gpclAccesVM, (ulong)nIdentifiantContexte, qwIdObjet, dwIdCode, nOptions) == 0)
             {
                 LiaisonInstance.xThrowVMError();
             }
@@ -330,31 +330,31 @@ namespace WLangage.Runtime
         }
         public static unsafe void xThrowVMError()
         {
-            Module1.bmg(Module1.dpq(Module1.gpclAccesVM));
+            Module1.bmg(Module1.GetErrorNumber(Module1.gpclAccesVM));
         }
         public static unsafe void TermVM()
         {
-            Module1.doh(Module1.gpclAccesVM);
+            Module1.TerminateVM(Module1.gpclAccesVM);
         }
         public static unsafe void PrepareAppel()
         {
-            Module1.dom(Module1.gpclAccesVM);
+            Module1.ClearStack(Module1.gpclAccesVM);
         }
         public static unsafe void TermineAppel()
         {
-            Module1.dom(Module1.gpclAccesVM);
+            Module1.ClearStack(Module1.gpclAccesVM);
         }
         public static unsafe object pGetParam(int nIndice)
         {
             object result = null;
-            if (Module1.dpr(Module1.gpclAccesVM) != 0)
+            if (Module1.IsStackEmpty(Module1.gpclAccesVM) != 0)
             {
                 return null;
             }
-            CSLevel* ptr = Module1.dpa(Module1.gpclAccesVM, nIndice);
-            Type type = Module1.GetNetType(Module1.dwn(ptr));
+            CSLevel* ptr = Module1.GetStackLevel(Module1.gpclAccesVM, nIndice);
+            Type type = Module1.GetNetType(Module1.GetLevelType(ptr));
             result = null;
-            Module1.bmy(ref result, Module1.dwn(ptr), type, (void*)ptr, Module1.doi(Module1.gpclAccesVM), Module1.dps(Module1.gpclAccesVM));
+            Module1.bmy(ref result, Module1.GetLevelType(ptr), type, (void*)ptr, Module1.GetVMExterne(Module1.gpclAccesVM), Module1.GetError(Module1.gpclAccesVM));
             return result;
         }
         static LiaisonInstance()

@@ -319,7 +319,7 @@ internal partial class Module1
 
     internal unsafe static int cdx(ref object pVariant, CSLevel* pclPile, Type pclType, STOperationDotNet* pstOperation)
     {
-        ushort eType = dwn(pclPile);
+        ushort eType = GetLevelType(pclPile);
         return bmy(ref pVariant, eType, pclType ?? GetNetType(eType), pclPile, null, &pstOperation->clErreur);
     }
 

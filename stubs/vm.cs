@@ -102,7 +102,7 @@ internal unsafe static class VM
 
 internal partial class Module1
 {
-    internal unsafe static int dor(CAccesVM* t, ulong nIdentifiantContexte, ulong qwIdObjet, uint dwIdCode, int nOptions)
+    internal unsafe static int CallStaticMethod(CAccesVM* t, ulong nIdentifiantContexte, ulong qwIdObjet, uint dwIdCode, int nOptions)
     {
         Func<object[]> pclCode;
         if (t->m_bDemarree == 0)
@@ -122,17 +122,17 @@ internal partial class Module1
         return 1;
     }
 
-    internal unsafe static uint dpq(CAccesVM* t)
+    internal unsafe static uint GetErrorNumber(CAccesVM* t)
     {
         return t->m_nErreur;
     }
 
-    internal unsafe static void doh(CAccesVM* t)
+    internal unsafe static void TerminateVM(CAccesVM* t)
     {
         t->m_bDemarree = 0;
     }
 
-    internal unsafe static void dom(CAccesVM* t)
+    internal unsafe static void ClearStack(CAccesVM* t)
     {
         for (int i = 0; i < t->m_nNbValeur; i++)
         {
@@ -146,29 +146,29 @@ internal partial class Module1
         ResetError(&t->m_clErreur);
     }
 
-    internal unsafe static int dpr(CAccesVM* t)
+    internal unsafe static int IsStackEmpty(CAccesVM* t)
     {
         return t->m_nNbValeur == 0 ? 1 : 0;
     }
 
-    internal unsafe static CSLevel* dpa(CAccesVM* t, int nIndice)
+    internal unsafe static CSLevel* GetStackLevel(CAccesVM* t, int nIndice)
     {
         return t->m_pclPile + nIndice;
     }
 
-    internal unsafe static IVMExterne* doi(CAccesVM* t)
+    internal unsafe static IVMExterne* GetVMExterne(CAccesVM* t)
     {
         return &t->m_clVM;
     }
 
-    internal unsafe static CXError* dps(CAccesVM* t)
+    internal unsafe static CXError* GetError(CAccesVM* t)
     {
         return &t->m_clErreur;
     }
 
-    internal unsafe static void dwl(CAccesVM* t, uint nOptions)
+    internal unsafe static void DestroyVMAccess(CAccesVM* t, uint nOptions)
     {
-        dom(t);
+        ClearStack(t);
         Marshal.FreeHGlobal((IntPtr)t->m_pclPile);
         t->m_pclPile = null;
         if (VM.ms_pclAcces == t)
@@ -181,12 +181,12 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static ushort dwn(CSLevel* t)
+    internal unsafe static ushort GetLevelType(CSLevel* t)
     {
         return t->m_eType;
     }
 
-    internal unsafe static long bmk(decimal stDecimal, IVMExterne* piVM)
+    internal unsafe static long DecimalToCurrency(decimal stDecimal, IVMExterne* piVM)
     {
         return decimal.ToOACurrency(stDecimal);
     }

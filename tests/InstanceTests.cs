@@ -24,7 +24,7 @@ public unsafe class InstanceTests
 
     private static CSLevel* Pile(params object[] tabValeur)
     {
-        Module1.dom(VM.pclGetAccesVM());
+        Module1.ClearStack(VM.pclGetAccesVM());
         CSLevel* pclPile = null;
         foreach (object pValeur in tabValeur)
         {
