@@ -327,7 +327,7 @@ internal partial class Module1
 		{
 			type = pObject.GetType();
 		}
-		return bmx(pObject, type, piVM, pclError, pVal, pbSpecial);
+		return ConvertValueToVM(pObject, type, piVM, pclError, pVal, pbSpecial);
 	}
 
 	internal static Array AsArray(object pNetObject)
@@ -398,7 +398,7 @@ internal partial class Module1
 
 	internal unsafe static void* DestroyAssembly(CDotNetAssembly* t, uint flags)
 	{
-		brx(t);
+		DestructAssembly(t);
 		if ((flags & 1u) != 0)
 		{
 			delete(t);
@@ -414,7 +414,7 @@ internal partial class Module1
 
 	internal unsafe static CDotNetType* FindType(CDotNetAssembly* t, char* pszTypeName)
 	{
-		Type netType = bsf(t, pszTypeName);
+		Type netType = FindNetType(t, pszTypeName);
 		if (netType == null)
 		{
 			return null;
@@ -425,7 +425,7 @@ internal partial class Module1
 		{
 			if (typeMemory != null)
 			{
-				result = blz(typeMemory, netType);
+				result = ConstructType(typeMemory, netType);
 			}
 			else
 			{
@@ -443,7 +443,7 @@ internal partial class Module1
 	internal unsafe static int HasType(CDotNetAssembly* t, char* pszTypeName)
 	{
 		int result;
-		if (bsf(t, pszTypeName) == null)
+		if (FindNetType(t, pszTypeName) == null)
 		{
 			result = 0;
 		}
@@ -543,7 +543,7 @@ internal partial class Module1
 
 	internal unsafe static void* DestroyConstructor(CDotNetConstructor* t, uint flags)
 	{
-		bsy(t);
+		DestructConstructor(t);
 		if ((flags & 1u) != 0)
 		{
 			delete(t);
@@ -601,38 +601,38 @@ internal partial class Module1
 
 	internal unsafe static int CompareInstances(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2)
 	{
-		return bvz((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2);
+		return CompareInstance((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2);
 	}
 
 	internal unsafe static IDotNetInstance* ApplyBinaryOperation(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2, STOperationDotNet* pstOperation)
 	{
-		return (IDotNetInstance*)bwc((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
+		return (IDotNetInstance*)ApplyInstanceBinaryOperation((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
 	}
 
 	internal unsafe static IDotNetInstance* ApplyBinaryOperationEx(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2, STOperationDotNet* pstOperation)
 	{
-		return (IDotNetInstance*)bwd((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
+		return (IDotNetInstance*)ApplyInstanceBinaryOperationEx((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
 	}
 
 	internal unsafe static IDotNetInstance* ApplyBinaryOperationCompat(CDotNetExecution* t, IDotNetInstance* piObj1, IDotNetInstance* piObj2, STOperationDotNet* pstOperation)
 	{
-		return (IDotNetInstance*)bwe((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
+		return (IDotNetInstance*)ApplyInstanceBinaryOperationCompat((CDotNetInstance*)piObj1, (CDotNetInstance*)piObj2, pstOperation);
 	}
 
 	internal unsafe static IDotNetInstance* ApplyUnaryOperation(CDotNetExecution* t, IDotNetInstance* piObj, STOperationDotNet* pstOperation)
 	{
-		return (IDotNetInstance*)bwf((CDotNetInstance*)piObj, pstOperation);
+		return (IDotNetInstance*)ApplyInstanceUnaryOperation((CDotNetInstance*)piObj, pstOperation);
 	}
 
 	internal unsafe static int GetIntegerValue(CDotNetExecution* t, IDotNetInstance* piObjet, int* nValeur, STOperationDotNet* pstOperation)
 	{
-		return bwg((CDotNetInstance*)piObjet, nValeur, pstOperation);
+		return GetInstanceIntegerValue((CDotNetInstance*)piObjet, nValeur, pstOperation);
 	}
 
 	internal unsafe static int CreateInstanceFromStack(CDotNetExecution* t, CSLevel* pclPile, IDotNetInstance** piObjet, STOperationDotNet* pstOperation)
 	{
 		object pVariant = null;
-		if (cdx(ref pVariant, pclPile, null, pstOperation) == 0)
+		if (ReadStackValue(ref pVariant, pclPile, null, pstOperation) == 0)
 		{
 			return 0;
 		}
@@ -642,7 +642,7 @@ internal partial class Module1
 		{
 			if (typeMemory != null)
 			{
-				dotNetType = blz(typeMemory, pVariant.GetType());
+				dotNetType = ConstructType(typeMemory, pVariant.GetType());
 			}
 			else
 			{
@@ -664,7 +664,7 @@ internal partial class Module1
 		{
 			if (instanceMemory != null)
 			{
-				instance = bvk(instanceMemory, dotNetType);
+				instance = ConstructInstance(instanceMemory, dotNetType);
 			}
 			else
 			{
@@ -680,7 +680,7 @@ internal partial class Module1
 		{
 			return 0;
 		}
-		bvo(instance, pVariant);
+		SetInstanceObject(instance, pVariant);
 		*piObjet = (IDotNetInstance*)instance;
 		return 1;
 	}
@@ -695,7 +695,7 @@ internal partial class Module1
 
 	internal unsafe static void* DestroyField(CDotNetField* t, uint flags)
 	{
-		buj(t);
+		DestructField(t);
 		if ((flags & 1u) != 0)
 		{
 			delete(t);
@@ -738,7 +738,7 @@ internal partial class Module1
 
 	internal unsafe static void* DestroyAssemblyInfo(CDotNetFinder.CAssemblyInfo* t, uint flags)
 	{
-		buv(t);
+		DestructAssemblyInfo(t);
 		if ((flags & 1u) != 0)
 		{
 			delete(t);
@@ -748,7 +748,7 @@ internal partial class Module1
 
 	internal unsafe static int AddSearchDirectory(CDotNetFinder* t, char* pszDir)
 	{
-		bvj(t, ToManagedString(pszDir), false, true);
+		AddDirectory(t, ToManagedString(pszDir), false, true);
 		return 1;
 	}
 
@@ -761,7 +761,7 @@ internal partial class Module1
 		{
 			if (typeMemory != null)
 			{
-				pclType = blz(typeMemory, pclNetType);
+				pclType = ConstructType(typeMemory, pclNetType);
 			}
 			else
 			{
@@ -783,7 +783,7 @@ internal partial class Module1
 		{
 			if (t != null)
 			{
-				result = bvk(t, pclType);
+				result = ConstructInstance(t, pclType);
 			}
 			else
 			{
@@ -799,7 +799,7 @@ internal partial class Module1
 		{
 			return null;
 		}
-		bvo(result, value);
+		SetInstanceObject(result, value);
 		return result;
 	}
 
@@ -847,19 +847,19 @@ internal partial class Module1
 	internal unsafe static IDotNetAssembly* LoadAssembly(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
 	{
 		ResetError(pclErreur);
-		return (IDotNetAssembly*)bws(t, pszFileName, pclErreur);
+		return (IDotNetAssembly*)LoadNetAssembly(t, pszFileName, pclErreur);
 	}
 
 	internal unsafe static IDotNetAssembly* LoadAssemblyFrom(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
 	{
 		ResetError(pclErreur);
-		return (IDotNetAssembly*)bwu(t, pszFileName, pclErreur);
+		return (IDotNetAssembly*)LoadNetAssemblyFrom(t, pszFileName, pclErreur);
 	}
 
 	internal unsafe static IDotNetAssembly* LoadAssemblyFile(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
 	{
 		ResetError(pclErreur);
-		return (IDotNetAssembly*)bww(t, pszFileName, pclErreur);
+		return (IDotNetAssembly*)LoadNetAssemblyFile(t, pszFileName, pclErreur);
 	}
 
 	internal unsafe static CDotNetLoader.STNomAssemblage* InitAssemblyName(CDotNetLoader.STNomAssemblage* t)
@@ -918,7 +918,7 @@ internal partial class Module1
 
 	internal unsafe static void* DestroyMethod(CDotNetMethod* t, uint flags)
 	{
-		bxy(t);
+		DestructMethod(t);
 		if ((flags & 1u) != 0)
 		{
 			delete(t);
@@ -945,7 +945,7 @@ internal partial class Module1
 				{
 					if (typeMemory != null)
 					{
-						pclType = blz(typeMemory, pException.GetType());
+						pclType = ConstructType(typeMemory, pException.GetType());
 					}
 					else
 					{
@@ -957,7 +957,7 @@ internal partial class Module1
 					delete(typeMemory);
 					throw;
 				}
-				result = bvk(instanceMemory, pclType);
+				result = ConstructInstance(instanceMemory, pclType);
 			}
 			else
 			{
@@ -969,7 +969,7 @@ internal partial class Module1
 			delete(instanceMemory);
 			throw;
 		}
-		bvo(result, pException);
+		SetInstanceObject(result, pException);
 		return (IDotNetInstance*)result;
 	}
 

@@ -54,7 +54,7 @@ internal partial class Module1
     }
     internal unsafe static void* DisposeModule(CDotNetModule* p, uint bDestroyOptions)
     {
-        bzq(p);
+        DestructModule(p);
         if ((bDestroyOptions & 1u) != 0u)
         {
             delete((void*)p);
@@ -99,7 +99,7 @@ internal partial class Module1
     }
     internal unsafe static void* DisposeParameter(CDotNetParameter* p, uint bDestroyOptions)
     {
-        caf(p);
+        DestructParameter(p);
         if ((bDestroyOptions & 1u) != 0u)
         {
             delete((void*)p);
@@ -144,7 +144,7 @@ internal partial class Module1
     }
     internal unsafe static void* DisposeProperty(CDotNetProperty* p, uint bDestroyOptions)
     {
-        car(p);
+        DestructProperty(p);
         if ((bDestroyOptions & 1u) != 0u)
         {
             delete((void*)p);
@@ -244,7 +244,7 @@ internal partial class Module1
     internal unsafe static object InvokeConstructor(CDotNetType* t, ConstructorInfo pclConstructorInfo, CSLevel* pclPile, int nNbParamPile, STOperationDotNet* pstOperation)
     {
         ParameterInfo[] array = pclConstructorInfo.GetParameters();
-        object[] pstValeurParam = cds(pclPile, nNbParamPile, array, pstOperation);
+        object[] pstValeurParam = ReadStackValues(pclPile, nNbParamPile, array, pstOperation);
         if (nNbParamPile > 0 && pstValeurParam == null)
         {
             return null;
@@ -253,7 +253,7 @@ internal partial class Module1
     }
     internal unsafe static object InvokeConstructor(CDotNetType* t, CSLevel* pclPile, int nNbParamPile, STOperationDotNet* pstOperation)
     {
-        ConstructorInfo constructorInfo = cdl(t, pclPile, nNbParamPile, pstOperation);
+        ConstructorInfo constructorInfo = FindConstructor(t, pclPile, nNbParamPile, pstOperation);
         if (constructorInfo == null)
         {
             return null;
@@ -330,7 +330,7 @@ namespace WLangage.Runtime
         }
         public static unsafe void xThrowVMError()
         {
-            Module1.bmg(Module1.GetErrorNumber(Module1.gpclAccesVM));
+            Module1.ThrowWLangageError(Module1.GetErrorNumber(Module1.gpclAccesVM));
         }
         public static unsafe void TermVM()
         {
@@ -354,7 +354,7 @@ namespace WLangage.Runtime
             CSLevel* ptr = Module1.GetStackLevel(Module1.gpclAccesVM, nIndice);
             Type type = Module1.GetNetType(Module1.GetLevelType(ptr));
             result = null;
-            Module1.bmy(ref result, Module1.GetLevelType(ptr), type, (void*)ptr, Module1.GetVMExterne(Module1.gpclAccesVM), Module1.GetError(Module1.gpclAccesVM));
+            Module1.ConvertFromVM(ref result, Module1.GetLevelType(ptr), type, (void*)ptr, Module1.GetVMExterne(Module1.gpclAccesVM), Module1.GetError(Module1.gpclAccesVM));
             return result;
         }
         static LiaisonInstance()
@@ -388,7 +388,7 @@ namespace WLangage.Runtime
         }
         public virtual WDObjet pclGetClone()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public override bool Equals(object pclObject)
@@ -405,499 +405,499 @@ namespace WLangage.Runtime
         }
         public virtual void setValeur(DateTime t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual unsafe void setValeur(char* t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual void setValeur(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual void setValeur(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual void setValeur(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual void setValeur(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual void setValeur(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual void setValeur(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
         }
         public virtual string getString()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual int getInt()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return 0;
         }
         public virtual long getLong()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return 0L;
         }
         public virtual double getDouble()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return 0.0;
         }
         public virtual bool getBoolean()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual WDObjet opPlus(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opPlus(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opPlus(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opPlus(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opPlus(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opPlus(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMoins(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMoins(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMoins(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMoins(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMoins(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMoins(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMult(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMult(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMult(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMult(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMult(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMult(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opDiv(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opDiv(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opDiv(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opDiv(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opDiv(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opDiv(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual bool GreaterThan(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool GreaterThan(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool GreaterThan(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool GreaterThan(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool GreaterThan(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool GreaterThan(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opSupEgal(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opSupEgal(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opSupEgal(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opSupEgal(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opSupEgal(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opSupEgal(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool LessThan(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool LessThan(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool LessThan(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool LessThan(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool LessThan(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool LessThan(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opInfEgal(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opInfEgal(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opInfEgal(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opInfEgal(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opInfEgal(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opInfEgal(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgal(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgal(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgal(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgal(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgal(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgal(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opDiff(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opDiff(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opDiff(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opDiff(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opDiff(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opDiff(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual WDObjet opInc()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opDec()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMoinsUnaire()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMod(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMod(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMod(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMod(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMod(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual WDObjet opMod(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
         public virtual bool opCommencePar(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opCommencePar(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opCommencePar(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opCommencePar(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opCommencePar(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opCommencePar(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalSouple(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalSouple(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalSouple(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalSouple(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalSouple(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalSouple(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalTresSouple(double t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalTresSouple(bool t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalTresSouple(string t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalTresSouple(long t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalTresSouple(int t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual bool opEgalTresSouple(WDObjet t)
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return false;
         }
         public virtual unsafe CAny* _pclGetInternalValue()
         {
-            Module1.bmg(200019u);
+            Module1.ThrowWLangageError(200019u);
             return null;
         }
     }

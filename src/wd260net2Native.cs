@@ -37,80 +37,80 @@ internal partial class Module1
         }
     }
 
-    internal static void bmg(uint nErreur)
+    internal static void ThrowWLangageError(uint nErreur)
     {
         throw new Exception("WLangage error " + nErreur + ".");
     }
 
-    internal unsafe static CDotNetType* blz(CDotNetType* t, Type pclNetType)
+    internal unsafe static CDotNetType* ConstructType(CDotNetType* t, Type pclNetType)
     {
         AllocTypeHandle(&t->m_hType, pclNetType);
         return t;
     }
 
-    internal unsafe static CDotNetInstance* bvk(CDotNetInstance* t, CDotNetType* pclType)
+    internal unsafe static CDotNetInstance* ConstructInstance(CDotNetInstance* t, CDotNetType* pclType)
     {
         t->m_pclType = pclType;
         AllocObjectHandle(&t->m_hObjet);
         return t;
     }
 
-    internal unsafe static void bvo(CDotNetInstance* t, object pclObjet)
+    internal unsafe static void SetInstanceObject(CDotNetInstance* t, object pclObjet)
     {
         SetObject(&t->m_hObjet, pclObjet);
     }
 
-    internal unsafe static void bzq(CDotNetModule* t)
+    internal unsafe static void DestructModule(CDotNetModule* t)
     {
         FreeModuleHandle(&t->m_hModule);
     }
 
-    internal unsafe static void caf(CDotNetParameter* t)
+    internal unsafe static void DestructParameter(CDotNetParameter* t)
     {
         FreeParameterHandle(&t->m_hParametre);
     }
 
-    internal unsafe static void car(CDotNetProperty* t)
+    internal unsafe static void DestructProperty(CDotNetProperty* t)
     {
         FreePropertyHandle(&t->m_hPropriete);
     }
 
-    internal unsafe static void brx(CDotNetAssembly* t)
+    internal unsafe static void DestructAssembly(CDotNetAssembly* t)
     {
         FreeAssemblyHandle(&t->m_hAssemblage);
     }
 
-    internal unsafe static void bsy(CDotNetConstructor* t)
+    internal unsafe static void DestructConstructor(CDotNetConstructor* t)
     {
         FreeConstructorHandle(&t->m_hConstructeur);
     }
 
-    internal unsafe static void buj(CDotNetField* t)
+    internal unsafe static void DestructField(CDotNetField* t)
     {
         FreeFieldHandle(&t->m_hChamp);
     }
 
-    internal unsafe static void bxy(CDotNetMethod* t)
+    internal unsafe static void DestructMethod(CDotNetMethod* t)
     {
         FreeMethodHandle(&t->m_hMethode);
     }
 
-    internal unsafe static void buv(CDotNetFinder.CAssemblyInfo* t)
+    internal unsafe static void DestructAssemblyInfo(CDotNetFinder.CAssemblyInfo* t)
     {
         ReleaseString(&t->m_clChemin);
     }
 
-    internal unsafe static CDotNetAssembly* bws(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
+    internal unsafe static CDotNetAssembly* LoadNetAssembly(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
     {
         return pclChargeAssemblage(Assembly.Load, pszFileName, pclErreur);
     }
 
-    internal unsafe static CDotNetAssembly* bwu(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
+    internal unsafe static CDotNetAssembly* LoadNetAssemblyFrom(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
     {
         return pclChargeAssemblage(Assembly.LoadFrom, pszFileName, pclErreur);
     }
 
-    internal unsafe static CDotNetAssembly* bww(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
+    internal unsafe static CDotNetAssembly* LoadNetAssemblyFile(CDotNetLoader* t, char* pszFileName, CXError* pclErreur)
     {
         return pclChargeAssemblage(Assembly.LoadFile, pszFileName, pclErreur);
     }
@@ -132,12 +132,12 @@ internal partial class Module1
         return pclAssembly;
     }
 
-    internal unsafe static Type bsf(CDotNetAssembly* t, char* pszTypeName)
+    internal unsafe static Type FindNetType(CDotNetAssembly* t, char* pszTypeName)
     {
         return GetAssembly(&t->m_hAssemblage).GetType(ToManagedString(pszTypeName));
     }
 
-    internal unsafe static void bvj(CDotNetFinder* t, string pszDir, bool bSousRepertoires, bool bALaFin)
+    internal unsafe static void AddDirectory(CDotNetFinder* t, string pszDir, bool bSousRepertoires, bool bALaFin)
     {
         if (t->m_hRepertoires.m_hHandle == 0)
         {
@@ -167,7 +167,7 @@ internal partial class Module1
     }
 
     // Writes a .NET value in the VM's layout and gives its WLangage type: the first that GetNetType gives that .NET type for.
-    internal unsafe static ushort bmx(object pObject, Type pclType, IVMExterne* piVM, CXError* pclError, void* pVal, int* pbSpecial)
+    internal unsafe static ushort ConvertValueToVM(object pObject, Type pclType, IVMExterne* piVM, CXError* pclError, void* pVal, int* pbSpecial)
     {
         *pbSpecial = 0;
         switch (pObject)
@@ -232,7 +232,7 @@ internal partial class Module1
     }
 
     // Reads a value of the VM's layout, then converts it to pclType.
-    internal unsafe static int bmy(ref object pVariant, ushort eType, Type pclType, void* pVal, IVMExterne* piVM, CXError* pclErreur)
+    internal unsafe static int ConvertFromVM(ref object pVariant, ushort eType, Type pclType, void* pVal, IVMExterne* piVM, CXError* pclErreur)
     {
         Type pclNetType = GetNetType(eType);
         switch (Type.GetTypeCode(pclNetType))
@@ -317,18 +317,18 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static int cdx(ref object pVariant, CSLevel* pclPile, Type pclType, STOperationDotNet* pstOperation)
+    internal unsafe static int ReadStackValue(ref object pVariant, CSLevel* pclPile, Type pclType, STOperationDotNet* pstOperation)
     {
         ushort eType = GetLevelType(pclPile);
-        return bmy(ref pVariant, eType, pclType ?? GetNetType(eType), pclPile, null, &pstOperation->clErreur);
+        return ConvertFromVM(ref pVariant, eType, pclType ?? GetNetType(eType), pclPile, null, &pstOperation->clErreur);
     }
 
-    internal unsafe static object[] cds(CSLevel* pclPile, int nNbParamPile, ParameterInfo[] tabParametre, STOperationDotNet* pstOperation)
+    internal unsafe static object[] ReadStackValues(CSLevel* pclPile, int nNbParamPile, ParameterInfo[] tabParametre, STOperationDotNet* pstOperation)
     {
         object[] tabValeur = new object[nNbParamPile];
         for (int i = 0; i < nNbParamPile; i++)
         {
-            if (cdx(ref tabValeur[i], pclPile + i, tabParametre[i].ParameterType, pstOperation) == 0)
+            if (ReadStackValue(ref tabValeur[i], pclPile + i, tabParametre[i].ParameterType, pstOperation) == 0)
             {
                 return null;
             }
@@ -336,13 +336,13 @@ internal partial class Module1
         return tabValeur;
     }
 
-    internal unsafe static ConstructorInfo cdl(CDotNetType* t, CSLevel* pclPile, int nNbParamPile, STOperationDotNet* pstOperation)
+    internal unsafe static ConstructorInfo FindConstructor(CDotNetType* t, CSLevel* pclPile, int nNbParamPile, STOperationDotNet* pstOperation)
     {
         Type pclNetType = GetTypeFromHandle(&t->m_hType);
         foreach (ConstructorInfo pclConstructeur in pclNetType.GetConstructors())
         {
             ParameterInfo[] tabParametre = pclConstructeur.GetParameters();
-            if (tabParametre.Length == nNbParamPile && cds(pclPile, nNbParamPile, tabParametre, pstOperation) != null)
+            if (tabParametre.Length == nNbParamPile && ReadStackValues(pclPile, nNbParamPile, tabParametre, pstOperation) != null)
             {
                 ResetError(&pstOperation->clErreur);
                 return pclConstructeur;
@@ -352,7 +352,7 @@ internal partial class Module1
         return null;
     }
 
-    internal unsafe static int bvz(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2)
+    internal unsafe static int CompareInstance(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2)
     {
         object pclObjet1 = GetChannelTarget(&pclObj1->m_hObjet);
         object pclObjet2 = GetChannelTarget(&pclObj2->m_hObjet);
@@ -363,27 +363,27 @@ internal partial class Module1
         return Equals(pclObjet1, pclObjet2) ? 0 : 1;
     }
 
-    internal unsafe static CDotNetInstance* bwc(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
+    internal unsafe static CDotNetInstance* ApplyInstanceBinaryOperation(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
     {
         return pclAppliqueOperateur(new object[] { GetChannelTarget(&pclObj1->m_hObjet), GetChannelTarget(&pclObj2->m_hObjet) }, pstOperation);
     }
 
-    internal unsafe static CDotNetInstance* bwd(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
+    internal unsafe static CDotNetInstance* ApplyInstanceBinaryOperationEx(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
     {
-        return bwc(pclObj1, pclObj2, pstOperation);
+        return ApplyInstanceBinaryOperation(pclObj1, pclObj2, pstOperation);
     }
 
-    internal unsafe static CDotNetInstance* bwe(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
+    internal unsafe static CDotNetInstance* ApplyInstanceBinaryOperationCompat(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
     {
-        return bwc(pclObj1, pclObj2, pstOperation);
+        return ApplyInstanceBinaryOperation(pclObj1, pclObj2, pstOperation);
     }
 
-    internal unsafe static CDotNetInstance* bwf(CDotNetInstance* pclObj, STOperationDotNet* pstOperation)
+    internal unsafe static CDotNetInstance* ApplyInstanceUnaryOperation(CDotNetInstance* pclObj, STOperationDotNet* pstOperation)
     {
         return pclAppliqueOperateur(new object[] { GetChannelTarget(&pclObj->m_hObjet) }, pstOperation);
     }
 
-    internal unsafe static int bwg(CDotNetInstance* pclObj, int* nValeur, STOperationDotNet* pstOperation)
+    internal unsafe static int GetInstanceIntegerValue(CDotNetInstance* pclObj, int* nValeur, STOperationDotNet* pstOperation)
     {
         try
         {
@@ -424,8 +424,8 @@ internal partial class Module1
 
     private unsafe static CDotNetInstance* pclNouvelleInstance(object pclObjet)
     {
-        CDotNetInstance* pclInstance = bvk((CDotNetInstance*)@new(40ul), blz((CDotNetType*)@new(64ul), pclObjet.GetType()));
-        bvo(pclInstance, pclObjet);
+        CDotNetInstance* pclInstance = ConstructInstance((CDotNetInstance*)@new(40ul), ConstructType((CDotNetType*)@new(64ul), pclObjet.GetType()));
+        SetInstanceObject(pclInstance, pclObjet);
         return pclInstance;
     }
 }

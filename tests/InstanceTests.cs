@@ -52,7 +52,7 @@ public unsafe class InstanceTests
     public void BuildsInstancesFromTheValuesOnTheStack()
     {
         CDotNetType clType;
-        Module1.blz(&clType, typeof(Paire));
+        Module1.ConstructType(&clType, typeof(Paire));
         STOperationDotNet stOperation = default(STOperationDotNet);
         Paire pclPaire = (Paire)Module1.InvokeConstructor(&clType, Pile(2, 3), 2, &stOperation);
         Assert.Equal("entiers", pclPaire.Nature);

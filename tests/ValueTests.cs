@@ -20,7 +20,7 @@ public unsafe class ValueTests
             Assert.Equal(tabType[i], clNiveau.m_eType);
             Assert.Equal(tabValeur[i] is Version ? 1 : 0, bSpecial);
             object pValeur = null;
-            Assert.Equal(1, Module1.cdx(ref pValeur, &clNiveau, null, &stOperation));
+            Assert.Equal(1, Module1.ReadStackValue(ref pValeur, &clNiveau, null, &stOperation));
             Assert.Equal(tabValeur[i], pValeur);
         }
     }
@@ -33,7 +33,7 @@ public unsafe class ValueTests
         int bSpecial;
         clNiveau.m_eType = Module1.ConvertToVM("douze", null, null, &clNiveau, &bSpecial);
         object pValeur = null;
-        Assert.Equal(0, Module1.cdx(ref pValeur, &clNiveau, typeof(int), &stOperation));
+        Assert.Equal(0, Module1.ReadStackValue(ref pValeur, &clNiveau, typeof(int), &stOperation));
         Assert.NotEqual("", new string(stOperation.clErreur.m_clMessage.m_pszChaine));
     }
 
