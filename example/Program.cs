@@ -37,8 +37,8 @@ internal static unsafe class Program
         CDotNetExecution clExecution;
         stOperation.eOperation = STOperationDotNet.EOperation.Mult;
         CDotNetInstance* pclCarre = (CDotNetInstance*)Module1.ApplyBinaryOperation(&clExecution, piComplexe, piComplexe, &stOperation);
-        ushort eType = Module1.ConvertToVM(Module1.GetChannelTarget(&pclCarre->m_hObjet), null, &clErreur, &clValeur, &bSpecial);
-        Console.WriteLine("ApplyBinaryOperation (Mult), then ConvertToVM: WLangage type " + eType + ", " + Module1.GetChannelTarget(&(*(CDotNetInstance**)&clValeur)->m_hObjet));
+        ushort eType = Module1.ConvertToVM(Module1.GetObject(&pclCarre->m_hObjet), null, &clErreur, &clValeur, &bSpecial);
+        Console.WriteLine("ApplyBinaryOperation (Mult), then ConvertToVM: WLangage type " + eType + ", " + Module1.GetObject(&(*(CDotNetInstance**)&clValeur)->m_hObjet));
 
         VM.Enregistre(1, 1, () => new object[] { rReel * rReel + rImaginaire * rImaginaire });
         LiaisonInstance.PrepareAppel();

@@ -367,7 +367,7 @@ internal partial class Module1
 		*(long*)t = 0L;
 	}
 
-	internal unsafe static object GetChannelTarget(ChannelHandle* t)
+	internal unsafe static object GetObject(ObjectHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -455,7 +455,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static FileHandle* AllocAssemblyHandle(FileHandle* slot)
+	internal unsafe static AssemblyHandle* AllocAssemblyHandle(AssemblyHandle* slot)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(long*)slot = (long)value.ToPointer();
@@ -463,7 +463,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static void FreeAssemblyHandle(FileHandle* t)
+	internal unsafe static void FreeAssemblyHandle(AssemblyHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -472,7 +472,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static FileHandle* SetAssembly(FileHandle* slot, Assembly t)
+	internal unsafe static AssemblyHandle* SetAssembly(AssemblyHandle* slot, Assembly t)
 	{
 		IntPtr value = new IntPtr(*(long*)slot);
 		GCHandle handle = (GCHandle)value;
@@ -480,14 +480,14 @@ internal partial class Module1
 		return slot;
 	}
 
-	internal unsafe static Assembly GetAssembly(FileHandle* t)
+	internal unsafe static Assembly GetAssembly(AssemblyHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
 		return (Assembly)handle.Target;
 	}
 
-	internal unsafe static Assembly GetAssemblyValue(FileHandle* t)
+	internal unsafe static Assembly GetAssemblyValue(AssemblyHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -552,7 +552,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static FolderHandle* AllocConstructorHandle(FolderHandle* slot)
+	internal unsafe static ConstructorHandle* AllocConstructorHandle(ConstructorHandle* slot)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(long*)slot = (long)value.ToPointer();
@@ -560,7 +560,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static void FreeConstructorHandle(FolderHandle* t)
+	internal unsafe static void FreeConstructorHandle(ConstructorHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -569,7 +569,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static FolderHandle* SetConstructor(FolderHandle* slot, ConstructorInfo t)
+	internal unsafe static ConstructorHandle* SetConstructor(ConstructorHandle* slot, ConstructorInfo t)
 	{
 		IntPtr value = new IntPtr(*(long*)slot);
 		GCHandle handle = (GCHandle)value;
@@ -577,7 +577,7 @@ internal partial class Module1
 		return slot;
 	}
 
-	internal unsafe static ConstructorInfo GetConstructor(FolderHandle* t)
+	internal unsafe static ConstructorInfo GetConstructor(ConstructorHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -704,7 +704,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static GroupHandle* AllocFieldHandle(GroupHandle* slot)
+	internal unsafe static FieldHandle* AllocFieldHandle(FieldHandle* slot)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(long*)slot = (long)value.ToPointer();
@@ -712,7 +712,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static void FreeFieldHandle(GroupHandle* t)
+	internal unsafe static void FreeFieldHandle(FieldHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -721,7 +721,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static GroupHandle* SetField(GroupHandle* slot, FieldInfo t)
+	internal unsafe static FieldHandle* SetField(FieldHandle* slot, FieldInfo t)
 	{
 		IntPtr value = new IntPtr(*(long*)slot);
 		GCHandle handle = (GCHandle)value;
@@ -729,7 +729,7 @@ internal partial class Module1
 		return slot;
 	}
 
-	internal unsafe static FieldInfo GetField(GroupHandle* t)
+	internal unsafe static FieldInfo GetField(FieldHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -804,7 +804,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static ChannelHandle* AllocObjectHandle(ChannelHandle* slot)
+	internal unsafe static ObjectHandle* AllocObjectHandle(ObjectHandle* slot)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(long*)slot = (long)value.ToPointer();
@@ -812,7 +812,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static void FreeObjectHandle(ChannelHandle* t)
+	internal unsafe static void FreeObjectHandle(ObjectHandle* t)
 	{
 		IntPtr value = new IntPtr(*(long*)t);
 		GCHandle handle = (GCHandle)value;
@@ -821,7 +821,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static ChannelHandle* SetObject(ChannelHandle* slot, object t)
+	internal unsafe static ObjectHandle* SetObject(ObjectHandle* slot, object t)
 	{
 		IntPtr value = new IntPtr(*(long*)slot);
 		GCHandle handle = (GCHandle)value;
@@ -1014,7 +1014,7 @@ internal partial class Module1
 	}
 
 	[DebuggerStepThrough]
-	internal unsafe static StreamHandle* AllocStreamHandle(StreamHandle* slot)
+	internal unsafe static ExceptionHandle* AllocExceptionHandle(ExceptionHandle* slot)
 	{
 		IntPtr value = (IntPtr)GCHandle.Alloc(null);
 		*(long*)slot = (long)value.ToPointer();

@@ -18,7 +18,7 @@ internal partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public unsafe extern static void* @new(ulong p0);
     [DebuggerStepThrough]
-    internal unsafe static void FreeExceptionHandle(StreamHandle* t)
+    internal unsafe static void FreeExceptionHandle(ExceptionHandle* t)
     {
         IntPtr intPtr = *(IntPtr*)(t);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -26,20 +26,20 @@ internal partial class Module1
         *(IntPtr*)(t) = IntPtr.Zero;
     }
     [DebuggerStepThrough]
-    internal unsafe static StreamHandle* SetExceptionHandleTarget(StreamHandle* pThis, Exception obj)
+    internal unsafe static ExceptionHandle* SetExceptionHandleTarget(ExceptionHandle* pThis, Exception obj)
     {
         IntPtr intPtr = *(IntPtr*)(pThis);
         GCHandle gchandle = (GCHandle)intPtr;
         gchandle.Target = obj;
         return pThis;
     }
-    internal unsafe static Exception GetExceptionFromHandle(StreamHandle* pThis)
+    internal unsafe static Exception GetExceptionFromHandle(ExceptionHandle* pThis)
     {
         IntPtr intPtr = *(IntPtr*)(pThis);
         GCHandle gchandle = (GCHandle)intPtr;
         return (Exception)gchandle.Target;
     }
-    internal unsafe static Exception GetExceptionFromHandleCopy(StreamHandle* pThis)
+    internal unsafe static Exception GetExceptionFromHandleCopy(ExceptionHandle* pThis)
     {
         IntPtr intPtr = *(IntPtr*)(pThis);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -209,14 +209,14 @@ internal partial class Module1
         }
     }
     [DebuggerStepThrough]
-    internal unsafe static CursorHandle* AllocStreamHandle(CursorHandle* t)
+    internal unsafe static StreamHandle* AllocStreamHandle(StreamHandle* t)
     {
         IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
         *(IntPtr*)(t) = intPtr;
         return t;
     }
     [DebuggerStepThrough]
-    internal unsafe static void FreeStreamHandle(CursorHandle* t)
+    internal unsafe static void FreeStreamHandle(StreamHandle* t)
     {
         IntPtr intPtr = *(IntPtr*)(t);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -224,14 +224,14 @@ internal partial class Module1
         *(IntPtr*)(t) = IntPtr.Zero;
     }
     [DebuggerStepThrough]
-    internal unsafe static CursorHandle* SetStreamHandleTarget(CursorHandle* pThis, System.IO.Stream obj)
+    internal unsafe static StreamHandle* SetStreamHandleTarget(StreamHandle* pThis, System.IO.Stream obj)
     {
         IntPtr intPtr = *(IntPtr*)(pThis);
         GCHandle gchandle = (GCHandle)intPtr;
         gchandle.Target = obj;
         return pThis;
     }
-    internal unsafe static System.IO.Stream GetStreamFromHandle(CursorHandle* pThis)
+    internal unsafe static System.IO.Stream GetStreamFromHandle(StreamHandle* pThis)
     {
         IntPtr intPtr = *(IntPtr*)(pThis);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -280,7 +280,7 @@ internal partial class Module1
         GCHandle gchandle = (GCHandle)intPtr;
         return (MethodInfo[])gchandle.Target;
     }
-    internal unsafe static ConstructorInfo GetConstructorFromHandle(FolderHandle* pThis)
+    internal unsafe static ConstructorInfo GetConstructorFromHandle(ConstructorHandle* pThis)
     {
         IntPtr intPtr = *(IntPtr*)(pThis);
         GCHandle gchandle = (GCHandle)intPtr;

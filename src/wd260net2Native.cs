@@ -162,7 +162,7 @@ internal partial class Module1
         {
             tabNouveau.AddRange(Directory.GetDirectories(pszDir, "*", SearchOption.AllDirectories));
         }
-        List<string> tabRepertoires = (List<string>)GetChannelTarget(&t->m_hRepertoires);
+        List<string> tabRepertoires = (List<string>)GetObject(&t->m_hRepertoires);
         tabRepertoires.InsertRange(bALaFin ? tabRepertoires.Count : 0, tabNouveau);
     }
 
@@ -297,7 +297,7 @@ internal partial class Module1
                 }
                 else
                 {
-                    pVariant = GetChannelTarget(&(*(CDotNetInstance**)pVal)->m_hObjet);
+                    pVariant = GetObject(&(*(CDotNetInstance**)pVal)->m_hObjet);
                 }
                 break;
         }
@@ -354,8 +354,8 @@ internal partial class Module1
 
     internal unsafe static int CompareInstance(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2)
     {
-        object pclObjet1 = GetChannelTarget(&pclObj1->m_hObjet);
-        object pclObjet2 = GetChannelTarget(&pclObj2->m_hObjet);
+        object pclObjet1 = GetObject(&pclObj1->m_hObjet);
+        object pclObjet2 = GetObject(&pclObj2->m_hObjet);
         if (pclObjet1 is IComparable pclComparable && pclObjet1.GetType().IsInstanceOfType(pclObjet2))
         {
             return pclComparable.CompareTo(pclObjet2);
@@ -365,7 +365,7 @@ internal partial class Module1
 
     internal unsafe static CDotNetInstance* ApplyInstanceBinaryOperation(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
     {
-        return pclAppliqueOperateur(new object[] { GetChannelTarget(&pclObj1->m_hObjet), GetChannelTarget(&pclObj2->m_hObjet) }, pstOperation);
+        return pclAppliqueOperateur(new object[] { GetObject(&pclObj1->m_hObjet), GetObject(&pclObj2->m_hObjet) }, pstOperation);
     }
 
     internal unsafe static CDotNetInstance* ApplyInstanceBinaryOperationEx(CDotNetInstance* pclObj1, CDotNetInstance* pclObj2, STOperationDotNet* pstOperation)
@@ -380,14 +380,14 @@ internal partial class Module1
 
     internal unsafe static CDotNetInstance* ApplyInstanceUnaryOperation(CDotNetInstance* pclObj, STOperationDotNet* pstOperation)
     {
-        return pclAppliqueOperateur(new object[] { GetChannelTarget(&pclObj->m_hObjet) }, pstOperation);
+        return pclAppliqueOperateur(new object[] { GetObject(&pclObj->m_hObjet) }, pstOperation);
     }
 
     internal unsafe static int GetInstanceIntegerValue(CDotNetInstance* pclObj, int* nValeur, STOperationDotNet* pstOperation)
     {
         try
         {
-            *nValeur = Convert.ToInt32(GetChannelTarget(&pclObj->m_hObjet), CultureInfo.InvariantCulture);
+            *nValeur = Convert.ToInt32(GetObject(&pclObj->m_hObjet), CultureInfo.InvariantCulture);
             return 1;
         }
         catch (Exception ex)

@@ -1,18 +1,18 @@
 // GC handles kept in 8 bytes of native memory, one kind per target.
 internal struct TypeHandle { public long m_hHandle; }
 internal struct MethodInfoArrayHandle { public long m_hHandle; }
-internal struct ChannelHandle { public long m_hHandle; }
-internal struct FileHandle { public long m_hHandle; }
+internal struct ObjectHandle { public long m_hHandle; }
+internal struct AssemblyHandle { public long m_hHandle; }
 internal struct ModuleArrayHandle { public long m_hHandle; }
-internal struct FolderHandle { public long m_hHandle; }
-internal struct GroupHandle { public long m_hHandle; }
+internal struct ConstructorHandle { public long m_hHandle; }
+internal struct FieldHandle { public long m_hHandle; }
 internal struct TypeArrayHandle { public long m_hHandle; }
 internal struct MethodHandle { public long m_hHandle; }
-internal struct StreamHandle { public long m_hHandle; }
+internal struct ExceptionHandle { public long m_hHandle; }
 internal struct ModuleHandle { public long m_hHandle; }
 internal struct ParameterHandle { public long m_hHandle; }
 internal struct PropertyHandle { public long m_hHandle; }
-internal struct CursorHandle { public long m_hHandle; }
+internal struct StreamHandle { public long m_hHandle; }
 
 // What the VM is handed: a CDotNetInstance and a CDotNetAssembly.
 internal struct IDotNetInstance { }
@@ -26,12 +26,12 @@ internal struct CDotNetType
 internal unsafe struct CDotNetInstance
 {
     public CDotNetType* m_pclType;
-    public ChannelHandle m_hObjet;
+    public ObjectHandle m_hObjet;
 }
 
 internal struct CDotNetAssembly
 {
-    public FileHandle m_hAssemblage;
+    public AssemblyHandle m_hAssemblage;
 }
 
 internal struct CDotNetModule
@@ -51,12 +51,12 @@ internal struct CDotNetProperty
 
 internal struct CDotNetConstructor
 {
-    public FolderHandle m_hConstructeur;
+    public ConstructorHandle m_hConstructeur;
 }
 
 internal struct CDotNetField
 {
-    public GroupHandle m_hChamp;
+    public FieldHandle m_hChamp;
 }
 
 internal struct CDotNetMethod
@@ -66,7 +66,7 @@ internal struct CDotNetMethod
 
 internal struct CDotNetStream
 {
-    public CursorHandle m_hFlux;
+    public StreamHandle m_hFlux;
 }
 
 internal struct CDotNetExecution { }
@@ -82,7 +82,7 @@ internal struct CDotNetLoader
 internal struct CDotNetFinder
 {
     // A List<string> of the folders searched, in order.
-    public ChannelHandle m_hRepertoires;
+    public ObjectHandle m_hRepertoires;
 
     internal struct CAssemblyInfo
     {

@@ -36,7 +36,7 @@ public unsafe class InstanceTests
 
     private static object Objet(IDotNetInstance* piInstance)
     {
-        return Module1.GetChannelTarget(&((CDotNetInstance*)piInstance)->m_hObjet);
+        return Module1.GetObject(&((CDotNetInstance*)piInstance)->m_hObjet);
     }
 
     private static IDotNetInstance* Instance(object pValeur)
