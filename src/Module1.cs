@@ -12,11 +12,11 @@ internal partial class Module1
 	internal static bool IsSafeForManagedCode()
 	{
 		bool result;
-		if ((byte)((__native_dllmain_reason != uint.MaxValue) ? 1 : 0) == 0)
+		if (__native_dllmain_reason == uint.MaxValue)
 		{
 			result = true;
 		}
-		else if ((byte)((__native_vcclrit_reason != uint.MaxValue) ? 1 : 0) != 0)
+		else if (__native_vcclrit_reason != uint.MaxValue)
 		{
 			result = true;
 		}
@@ -29,7 +29,7 @@ internal partial class Module1
 
 	internal unsafe static int DoNothing(void* cookie)
 	{
-		GC.KeepAlive(2147483647);
+		GC.KeepAlive(int.MaxValue);
 		return 0;
 	}
 
@@ -165,7 +165,7 @@ internal partial class Module1
 			{
 				CleanupModule(t, null);
 			}
-			ThrowModuleLoadException(GetSlotString((GcHandleSlot*)t), (Exception)null);
+			ThrowModuleLoadException(GetSlotString((GcHandleSlot*)t), null);
 		}
 	}
 
@@ -238,44 +238,38 @@ internal partial class Module1
 
 	internal unsafe static object ToNetDateTime(CDateTime* pclWLDateTime)
 	{
-		DateTime dateTime = new DateTime(GetYear((CDateTimeBase*)pclWLDateTime), GetMonth((CDateTimeBase*)pclWLDateTime), GetDay((CDateTimeBase*)pclWLDateTime), GetHour((CDateTimeBase*)pclWLDateTime), GetMinute((CDateTimeBase*)pclWLDateTime), GetSecond((CDateTimeBase*)pclWLDateTime), GetMillisecond((CDateTimeBase*)pclWLDateTime));
-		return dateTime;
+		return new DateTime(GetYear((CDateTimeBase*)pclWLDateTime), GetMonth((CDateTimeBase*)pclWLDateTime), GetDay((CDateTimeBase*)pclWLDateTime), GetHour((CDateTimeBase*)pclWLDateTime), GetMinute((CDateTimeBase*)pclWLDateTime), GetSecond((CDateTimeBase*)pclWLDateTime), GetMillisecond((CDateTimeBase*)pclWLDateTime));
 	}
 
 	internal unsafe static void CopyString(CTString* clOut, string clIn)
 	{
-		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn).ToPointer();
+		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn);
 		SetString(clOut, buffer);
-		IntPtr bufferPtr = new IntPtr(buffer);
-		Marshal.FreeHGlobal(bufferPtr);
+		Marshal.FreeHGlobal((IntPtr)buffer);
 	}
 
 	internal unsafe static void CopyString(SessionToken* clOut, string clIn)
 	{
-		sbyte* buffer = (sbyte*)Marshal.StringToHGlobalAnsi(clIn).ToPointer();
+		sbyte* buffer = (sbyte*)Marshal.StringToHGlobalAnsi(clIn);
 		SetSessionToken(clOut, buffer);
-		IntPtr bufferPtr = new IntPtr(buffer);
-		Marshal.FreeHGlobal(bufferPtr);
+		Marshal.FreeHGlobal((IntPtr)buffer);
 	}
 
 	internal unsafe static void CopyString(ContextToken* clOut, string clIn)
 	{
-		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn).ToPointer();
+		char* buffer = (char*)Marshal.StringToHGlobalUni(clIn);
 		SetContextToken(clOut, buffer);
-		IntPtr bufferPtr = new IntPtr(buffer);
-		Marshal.FreeHGlobal(bufferPtr);
+		Marshal.FreeHGlobal((IntPtr)buffer);
 	}
 
 	internal unsafe static string ToManagedString(sbyte* pszIn)
 	{
-		IntPtr intPtr = new IntPtr(pszIn);
-		return Marshal.PtrToStringAnsi(intPtr);
+		return Marshal.PtrToStringAnsi((IntPtr)pszIn);
 	}
 
 	internal unsafe static string ToManagedString(char* pszIn)
 	{
-		IntPtr intPtr = new IntPtr(pszIn);
-		return Marshal.PtrToStringUni(intPtr);
+		return Marshal.PtrToStringUni((IntPtr)pszIn);
 	}
 
 	internal static Type GetNetType(ushort eType)
@@ -322,12 +316,7 @@ internal partial class Module1
 
 	internal unsafe static ushort ConvertToVM(object pObject, IVMExterne* piVM, CXError* pclError, void* pVal, int* pbSpecial)
 	{
-		Type type = null;
-		if (pObject != null)
-		{
-			type = pObject.GetType();
-		}
-		return ConvertValueToVM(pObject, type, piVM, pclError, pVal, pbSpecial);
+		return ConvertValueToVM(pObject, pObject?.GetType(), piVM, pclError, pVal, pbSpecial);
 	}
 
 	internal static Array AsArray(object pNetObject)
@@ -442,16 +431,7 @@ internal partial class Module1
 
 	internal unsafe static int HasType(CDotNetAssembly* t, char* pszTypeName)
 	{
-		int result;
-		if (FindNetType(t, pszTypeName) == null)
-		{
-			result = 0;
-		}
-		else
-		{
-			result = 1;
-		}
-		return result;
+		return FindNetType(t, pszTypeName) == null ? 0 : 1;
 	}
 
 	[DebuggerStepThrough]

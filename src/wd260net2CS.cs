@@ -57,9 +57,9 @@ internal partial class Module1
         DestructModule(p);
         if ((bDestroyOptions & 1u) != 0u)
         {
-            delete((void*)p);
+            delete(p);
         }
-        return (void*)p;
+        return p;
     }
     [DebuggerStepThrough]
     internal unsafe static ModuleHandle* AllocModuleHandle(ModuleHandle* t)
@@ -102,9 +102,9 @@ internal partial class Module1
         DestructParameter(p);
         if ((bDestroyOptions & 1u) != 0u)
         {
-            delete((void*)p);
+            delete(p);
         }
-        return (void*)p;
+        return p;
     }
     [DebuggerStepThrough]
     internal unsafe static ParameterHandle* AllocParameterHandle(ParameterHandle* t)
@@ -147,9 +147,9 @@ internal partial class Module1
         DestructProperty(p);
         if ((bDestroyOptions & 1u) != 0u)
         {
-            delete((void*)p);
+            delete(p);
         }
-        return (void*)p;
+        return p;
     }
     [DebuggerStepThrough]
     internal unsafe static PropertyHandle* AllocPropertyHandle(PropertyHandle* t)
@@ -196,16 +196,7 @@ internal partial class Module1
         case 1:
             return SeekOrigin.Current;
         default:
-            int num;
-            if (eMethod == 2)
-            {
-                num = 2;
-            }
-            else
-            {
-                num = 0;
-            }
-            return (SeekOrigin)num;
+            return eMethod == 2 ? SeekOrigin.End : SeekOrigin.Begin;
         }
     }
     [DebuggerStepThrough]
@@ -353,8 +344,7 @@ namespace WLangage.Runtime
             }
             CSLevel* ptr = Module1.GetStackLevel(Module1.gpclAccesVM, nIndice);
             Type type = Module1.GetNetType(Module1.GetLevelType(ptr));
-            result = null;
-            Module1.ConvertFromVM(ref result, Module1.GetLevelType(ptr), type, (void*)ptr, Module1.GetVMExterne(Module1.gpclAccesVM), Module1.GetError(Module1.gpclAccesVM));
+            Module1.ConvertFromVM(ref result, Module1.GetLevelType(ptr), type, ptr, Module1.GetVMExterne(Module1.gpclAccesVM), Module1.GetError(Module1.gpclAccesVM));
             return result;
         }
         static LiaisonInstance()
