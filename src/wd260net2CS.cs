@@ -12,11 +12,11 @@ internal partial class Module1
     [SuppressUnmanagedCodeSecurity]
     [DllImport("msvcr100.dll", EntryPoint = "??3@YAXPEAX@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public unsafe extern static void delete(void* p0);
+    public unsafe extern static void delete(void* pMemory);
     [SuppressUnmanagedCodeSecurity]
     [DllImport("msvcr100.dll", EntryPoint = "??2@YAPEAX_K@Z", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
-    public unsafe extern static void* @new(ulong p0);
+    public unsafe extern static void* @new(ulong nSize);
     [DebuggerStepThrough]
     internal unsafe static void FreeExceptionHandle(ExceptionHandle* t)
     {
@@ -234,8 +234,8 @@ internal partial class Module1
     }
     internal unsafe static object InvokeConstructor(CDotNetType* t, ConstructorInfo pclConstructorInfo, CSLevel* pclPile, int nNbParamPile, STOperationDotNet* pstOperation)
     {
-        ParameterInfo[] array = pclConstructorInfo.GetParameters();
-        object[] pstValeurParam = ReadStackValues(pclPile, nNbParamPile, array, pstOperation);
+        ParameterInfo[] parameters = pclConstructorInfo.GetParameters();
+        object[] pstValeurParam = ReadStackValues(pclPile, nNbParamPile, parameters, pstOperation);
         if (nNbParamPile > 0 && pstValeurParam == null)
         {
             return null;
